@@ -1,0 +1,13 @@
+namespace EVBEBEX.Integration
+{
+    /// <summary>
+    /// Success is zero, so a default-initialised result reads as Success.
+    /// </summary>
+    public enum ConnectionTestResult
+    {
+        Success = 0,
+        None = 1,
+        Unauthorized = 2,
+        ConnectionError = 3
+    }
+}

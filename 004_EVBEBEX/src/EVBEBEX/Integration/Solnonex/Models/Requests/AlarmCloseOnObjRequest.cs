@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+
+namespace EVBEBEX.Integration.Solnonex.Models.Requests
+{
+    /// <summary>
+    /// Closes alarms on one object with a comment stored under "closeComment".
+    /// </summary>
+    public class AlarmCloseOnObjRequest
+    {
+        [JsonProperty("objectId")]
+        public int Id { get; set; }
+
+        [JsonProperty("closeComment")]
+        public string Message { get; set; }
+    }
+}

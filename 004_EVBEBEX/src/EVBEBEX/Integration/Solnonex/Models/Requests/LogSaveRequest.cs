@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+
+namespace EVBEBEX.Integration.Solnonex.Models.Requests
+{
+    /// <summary>
+    /// Saves a comment into the log of one object.
+    /// </summary>
+    public class LogSaveRequest
+    {
+        [JsonProperty("objectId")]
+        public int Id { get; set; }
+
+        [JsonProperty("logComment")]
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+
+namespace EVBEBEX.Integration.Solnonex.Models.Requests
+{
+    /// <summary>
+    /// Credentials sent to obtain the basic token returned in LoginResponse.
+    /// </summary>
+    public class LoginRequest
+    {
+        [JsonProperty("login")]
+        public string Login { get; set; }
+
+        [JsonProperty("password")]
+        public string Password { get; set; }
+    }
+}

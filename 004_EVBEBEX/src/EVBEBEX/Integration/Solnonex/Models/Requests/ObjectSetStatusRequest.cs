@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+
+namespace EVBEBEX.Integration.Solnonex.Models.Requests
+{
+    /// <summary>
+    /// Sets the status of one object, serialized from ObjectStatusType.
+    /// </summary>
+    public class ObjectSetStatusRequest
+    {
+        [JsonProperty("objectId")]
+        public int Id { get; set; }
+
+        [JsonProperty("status")]
+        public ObjectStatusType Status { get; set; }
+    }
+}

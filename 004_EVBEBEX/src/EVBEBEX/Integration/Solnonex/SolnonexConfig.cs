@@ -1,0 +1,90 @@
+using System;
+
+namespace EVBEBEX.Integration.Solnonex
+{
+    /// <summary>
+    /// Конфигурация взаимодействия с платформой SolnoNex
+    /// </summary>
+    public class SolnonexConfig
+    {
+        /// <summary>
+        /// Базовый адрес веб-сервиса
+        /// </summary>
+        public String Host
+        {
+            // All properties are unvalidated auto-properties, so the strings start as null until
+            // assigned.
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Имя пользователя
+        /// </summary>
+        public String Login
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Пароль пользователя
+        /// </summary>
+        public String Password
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Интервал опроса метода PanicTest
+        /// </summary>
+        public Int32 IntervalPanicTest
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Остановить процесс чтения событий, если вызов метода PanicTest вернул false
+        /// </summary>
+        public Boolean PanicTestAutoStop
+        {
+            // Left unset, this stays false.
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Размер пачки объектов для чтения
+        /// </summary>
+        public Int32 ObjectsLoadSize
+        {
+            // Nothing here checks the range, so zero or a negative batch size is stored as given.
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Время жизни кеша объектов
+        /// </summary>
+        public Int32 ObjectCacheSeconds
+        {
+            // This is stored as a plain integer count, and no conversion to TimeSpan happens in
+            // this class.
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Тайм-аут на выполнение запроса
+        /// </summary>
+        public TimeSpan HttpClientTimeout
+        {
+            // Left unset, this stays TimeSpan.Zero, since the class assigns no defaults of its
+            // own.
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Collections.Concurrent; using System.Linq; using System.Threading; using System.Threading.Tasks; using System;
+namespace KeyedTaskHost
+{
+	internal partial class TokenSession : IDisposable
+	{
+		private ConcurrentDictionary<object, PeriodicTasks.PeriodicWorker> workers;
+		public void Register(object key, TimeSpan interval, Func<CancellationToken, Task> work)
+		{
+			// Any job already registered under this key is stopped and removed first, so
+			// registering again replaces it.
+			Remove(key);
+			var worker = new PeriodicTasks.PeriodicWorker(interval).WithWork(work);
+			workers.TryAdd(key, worker);
+			worker.Start(() => Remove(key));
+		}
+		private void Remove(object key) { if (workers.TryRemove(key, out var worker)) { worker.Stop(); } }
+		/// <summary>
+		/// Counts jobs that are still pending or running.
+		/// </summary>
+		public int GetWorkerCount() { return workers.Count; }
+		public void Dispose() { var all = workers.Values.ToArray(); workers.Clear(); foreach (var worker in all) { worker.Stop(); } }
+	}
+}
