@@ -91,6 +91,8 @@ namespace EVBEBEX.DBExchange
             xkGpcA2frldQTGAXGo(this);
         }
 
+        partial void xkGpcA2frldQTGAXGo(DataExCollection collection);
+
         /// <summary>
         /// Builds one entry per object, in ListObject order, with duplicates kept. Every section,
         /// zone, key and user list is scanned once per object, so the cost grows as objects times

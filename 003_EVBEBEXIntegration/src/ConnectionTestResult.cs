@@ -8,6 +8,11 @@ namespace EVBEBEX.Integration
         Success = 0,
         None = 1,
         Unauthorized = 2,
-        ConnectionError = 3
+        ConnectionError = 3,
+        Auth = 4,
+        ServerNotResponse = 5,
+        ConfigurationError = 6,
+        HasErrorMessage = 7,
+        ClientUnavailable = 8
     }
 }

@@ -9,7 +9,7 @@ using EVBEBEX.DBExchange.Arguments;
 using EVBEBEX.DBExchange.Data;
 using EVBEBEX.DBExchange.Helper;
 using EVBEBEX.DBExchange.Interface;
-using ExchangeMapping;
+using RecordMapper = EVBEBEX.DBExchange.Utils.Andromeda;
 
 namespace EVBEBEX.DBExchange.Importers
 {
@@ -36,7 +36,7 @@ namespace EVBEBEX.DBExchange.Importers
             var time = DateTime.Now.TimeOfDay;
             var securityObject = GetObjectList();
             
-            var listObject = RecordMapper.MapSecurityObjects(securityObject);
+            var listObject = RecordMapper.ParseObjects(securityObject);
             var listSection = GetSectionList(securityObject);
             var listZone = GetZoneList(securityObject);
             var listUser = GetUserList(securityObject);
@@ -101,7 +101,7 @@ namespace EVBEBEX.DBExchange.Importers
                 
             // On the single-object path the name and account number are not filtered, so a null
             // AccountNumber makes the lookups below throw.
-            var @object = RecordMapper.MapSecurityObject(securityObject);
+            var @object = RecordMapper.ParseObject(securityObject);
             var listSection = GetSectionList(securityObject);
             var listZone = GetZoneList(securityObject);
             var listUser = GetUserList(securityObject);
@@ -261,7 +261,7 @@ namespace EVBEBEX.DBExchange.Importers
                     {
                         // Unlike zones and users, a mapper exception for a section is not caught
                         // and ends the whole import.
-                        var result = RecordMapper.MapPartObject(@object.AccountNumber.Value, section);
+                        var result = RecordMapper.ParseSection(@object.AccountNumber.Value, section);
                         if(result is not null)
                             sectionList.Add(result);
                     }
@@ -298,7 +298,7 @@ namespace EVBEBEX.DBExchange.Importers
                         {
                             // Any exception from mapping one zone is swallowed and that zone is
                             // skipped with no error event.
-                            var result = RecordMapper.MapZoneObject(@object.AccountNumber.Value, zone);
+                            var result = RecordMapper.ParseZone(@object.AccountNumber.Value, zone);
                             if(result is not null)
                                 zoneList.Add(result);
                         }
@@ -337,7 +337,7 @@ namespace EVBEBEX.DBExchange.Importers
                         {
                             // Any exception from mapping one user is swallowed and that user is
                             // skipped with no error event.
-                            var result = RecordMapper.MapCustomerObject(@object.AccountNumber.Value, user);
+                            var result = RecordMapper.ParseUser(@object.AccountNumber.Value, user);
                             if(result is not null)
                                 userList.Add(result);
                         }

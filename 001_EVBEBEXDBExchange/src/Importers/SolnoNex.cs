@@ -4,7 +4,7 @@ using EVBEBEX.DBExchange.Interface;
 using EVBEBEX.Integration;
 using EVBEBEX.Integration.Solnonex;
 using EVBEBEX.Integration.Models;
-using IntegrationExport;
+using ExportMapper = EVBEBEX.DBExchange.Utils.Solnonex;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +55,7 @@ namespace EVBEBEX.DBExchange.Importers
             // This is a deferred query, so each Count() and foreach below runs the mapping again
             // over oObjects. ToList() in the result makes the final copy.
             oExObjects = oObjects
-                .Select(o => (ExObject)ExportMapper.MapObject(o))
+                .Select(o => (ExObject)ExportMapper.ParseObject(o))
                 .Where(o => o != null);
 
             // Reached when every loaded site failed to map. It reports the same error as an empty
@@ -111,7 +111,7 @@ namespace EVBEBEX.DBExchange.Importers
             }
             // Here the child loads use the Id and Number of the source object, while ImportAll
             // uses those of the mapped ExObject.
-            var oExObject = (ExObject)ExportMapper.MapObject(oObject);
+            var oExObject = (ExObject)ExportMapper.ParseObject(oObject);
             if (oExObject == null)
             {
                 InvokeImportError(Constants.LoginFailed);
@@ -266,7 +266,7 @@ namespace EVBEBEX.DBExchange.Importers
             try
             {
                 return client.LoadParts(id, default).Result
-                    .Select(p => (ExSection)ExportMapper.MapPart(p, number))
+                    .Select(p => (ExSection)ExportMapper.ParseSection(p, number))
                     .Where(p => p != null)
                     .ToList();
             }
@@ -299,7 +299,7 @@ namespace EVBEBEX.DBExchange.Importers
             try
             {
                 return client.LoadZones(id, default).Result
-                    .Select(z => (ExZone)ExportMapper.MapZone(z, number))
+                    .Select(z => (ExZone)ExportMapper.ParseZone(z, number))
                     .Where(z => z != null)
                     .ToList();
             }
@@ -332,7 +332,7 @@ namespace EVBEBEX.DBExchange.Importers
             try
             {
                 return client.LoadUsers(id, default).Result
-                    .Select(u => (ExUser)ExportMapper.MapUser(u, number))
+                    .Select(u => (ExUser)ExportMapper.ParseUser(u, number))
                     .Where(u => u != null)
                     .ToList();
             }

@@ -19,7 +19,7 @@ namespace EVBEBEX.DBExchange.Utils
                 {
                     var converted = new ExObject()
                     {
-                        Id = obj.Id,
+                        Id = Convert.ToInt32(obj.Id),
                         Number = obj.Number.ToString(),
                         Adds = !string.IsNullOrWhiteSpace(obj.Adds) ? obj.Adds : string.Empty,
                         Name = obj.Name,
@@ -49,8 +49,8 @@ namespace EVBEBEX.DBExchange.Utils
                 {
                     var converted = new ExSection()
                     {
-                        Id = part.Id,
-                        ObjectID = part.ObjectId,
+                        Id = Convert.ToInt32(part.Id),
+                        ObjectID = Convert.ToInt32(part.ObjectId),
                         ObjectNumber = objectNumber,
                         Number = part.Number,
                         Name = part.Name
@@ -77,8 +77,8 @@ namespace EVBEBEX.DBExchange.Utils
                 {
                     var converted = new ExZone()
                     {
-                        Id = zone.Id,
-                        ObjectID = zone.ObjectId,
+                        Id = Convert.ToInt32(zone.Id),
+                        ObjectID = Convert.ToInt32(zone.ObjectId),
                         ObjectNumber = objectNumber,
                         Number = zone.Number.ToString(),
                         Name = zone.Name
@@ -106,7 +106,7 @@ namespace EVBEBEX.DBExchange.Utils
                     var converted = new ExUser()
                     {
                         Id = 0,
-                        ObjectID = user.ObjectId,
+                        ObjectID = Convert.ToInt32(user.ObjectId),
                         ObjectNumber = objectNumber,
                         KeyNumber = user.KeyNumber.ToString(),
                         Name = user.Name,

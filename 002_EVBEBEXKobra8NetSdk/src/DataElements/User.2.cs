@@ -3,16 +3,8 @@ namespace EVBEBEX.Kobra8NetSdk.DataElements
     /// <summary>
     /// User class represents the user data model 
     /// </summary>
-    public class User : DictonaryBuilder
+    public partial class User : DictonaryBuilder
     {
-        public string n_abs { get; set; }
-        public string fio { get; set; }
-        public string dolznost { get; set; }
-        public string phoneh { get; set; }
-        public string phonew { get; set; }
-        public string phones { get; set; }
-        public string address { get; set; }
-
         /// <summary>
         /// Only the text fields are filled; n_abs stays null.
         /// </summary>
@@ -34,20 +26,15 @@ namespace EVBEBEX.Kobra8NetSdk.DataElements
     /// <summary>
     /// UserReferens class represents the referens table of a user
     /// </summary>
-    public class UserReferens : DictonaryBuilder
+    public partial class UserReferens : DictonaryBuilder
     {
-        public string n_abs { get; set; }
         public string p_d { get; set; }
         public string crc { get; set; }
         public string r_dt { get; set; }
         public string dost { get; set; }
         public string user { get; set; }
-        public string n_obj { get; set; }
-        public string n_otvl { get; set; }
         public string stat { get; set; }
-        public string numc { get; set; }
         public string pass { get; set; }
-        public string lk { get; set; }
 
         /// <summary>
         /// Ids are stored as decimal strings, e.g. obj_abs 42 becomes "42"; fields not set here

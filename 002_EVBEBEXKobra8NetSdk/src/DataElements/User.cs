@@ -3,7 +3,7 @@ namespace EVBEBEX.Kobra8NetSdk.DataElements
     /// <summary>
     /// Responsible person row of the "otvl" table.
     /// </summary>
-    public class User : DictonaryBuilder
+    public partial class User : DictonaryBuilder
     {
         public string n_abs { get; set; }
         public string dolznost { get; set; }

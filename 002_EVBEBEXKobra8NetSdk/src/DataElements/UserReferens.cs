@@ -3,7 +3,7 @@ namespace EVBEBEX.Kobra8NetSdk.DataElements
     /// <summary>
     /// Row of the "otvls" table linking a site (n_obj) to a responsible person.
     /// </summary>
-    public class UserReferens:DictonaryBuilder
+    public partial class UserReferens:DictonaryBuilder
     {
         public string n_obj { get; set; }
         public string n_abs { get; set; }

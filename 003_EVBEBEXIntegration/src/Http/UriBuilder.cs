@@ -13,8 +13,16 @@ namespace EVBEBEX.Integration.Http
 
         public string Path { get; set; }
 
-        public Dictionary<string, object> Params { get; private set; }
+        public Dictionary<string, object> Params { get; private set; } = new Dictionary<string, object>();
 
+        public UriBuilder()
+        {
+        }
+
+        public UriBuilder(string baseUrl)
+        {
+            this.SetBaseUrl(baseUrl);
+        }
 
         public UriBuilder SetBaseUrl(string value)
         {

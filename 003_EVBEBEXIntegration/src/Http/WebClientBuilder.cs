@@ -15,7 +15,7 @@ namespace EVBEBEX.Integration.Http
             // Encoding.GetEncoding on .NET Standard.
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         }
-        public Dictionary<string, string> Headers { get; private set; }
+        public Dictionary<string, string> Headers { get; private set; } = new Dictionary<string, string>();
 
         /// <summary>
         /// The header is stored as "user-agent"; dictionary keys compare case-sensitively, so

@@ -14,7 +14,7 @@ namespace EVBEBEX.Integration.Rest
         /// Keys are compared case-sensitively, and each name holds one value, so adding a name
         /// again replaces its value.
         /// </summary>
-        public Dictionary<string, string> Headers { get; private set; }
+        public Dictionary<string, string> Headers { get; private set; } = new Dictionary<string, string>();
 
         /// <summary>
         /// Specify the user agent value

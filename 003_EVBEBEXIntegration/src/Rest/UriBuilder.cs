@@ -13,7 +13,7 @@ namespace EVBEBEX.Integration.Rest
     {
         public string BaseUrl { get; set; }
         public string Path { get; set; }
-        public Dictionary<string, object> Params { get; private set; }
+        public Dictionary<string, object> Params { get; private set; } = new Dictionary<string, object>();
 
         public UriBuilder SetBaseUrl(string value)
         {

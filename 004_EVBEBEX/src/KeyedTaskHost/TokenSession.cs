@@ -3,7 +3,7 @@ namespace KeyedTaskHost
 {
 	internal partial class TokenSession : IDisposable
 	{
-		private ConcurrentDictionary<object, PeriodicTasks.PeriodicWorker> workers;
+		private ConcurrentDictionary<object, PeriodicTasks.PeriodicWorker> workers = new ConcurrentDictionary<object, PeriodicTasks.PeriodicWorker>();
 		public void Register(object key, TimeSpan interval, Func<CancellationToken, Task> work)
 		{
 			// Any job already registered under this key is stopped and removed first, so

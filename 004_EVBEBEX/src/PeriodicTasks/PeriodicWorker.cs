@@ -6,6 +6,11 @@ namespace PeriodicTasks
 		private readonly TimeSpan interval;
 		private CancellationTokenSource cancellation;
 		private Func<CancellationToken, Task> work;
+		public PeriodicWorker(TimeSpan interval)
+		{
+			this.interval = interval;
+			cancellation = new CancellationTokenSource();
+		}
 		public PeriodicWorker WithWork(Func<CancellationToken, Task> work)
 		{
 			this.work = work;

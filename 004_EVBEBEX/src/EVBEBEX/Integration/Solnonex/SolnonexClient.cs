@@ -17,6 +17,10 @@ namespace EVBEBEX.Integration.Solnonex
 {
     public class SolnonexClient : SolnonexService, IClientIntegration
     {
+        public SolnonexClient(SolnonexConfig config) : base(config)
+        {
+        }
+
         #region Authorization
 
         ///<inheritdoc />
@@ -234,7 +238,7 @@ namespace EVBEBEX.Integration.Solnonex
             // The restore runs later under its own token, after this method has returned;
             // timeService has no null check here, so a call without a duration throws before
             // scheduling.
-            tokenSession.TaRKV5cKN(number, timeService.Value, async serviceCancellationToken =>
+            tokenSession.Register(number, timeService.Value, async serviceCancellationToken =>
             {
                 await AlarmClose((int)obj.Id, ResourceCrypto.StringTable.ResourceDecryptor.ReadEncryptedString(740), serviceCancellationToken);
                 // The status change follows the alarm close with a short pause, so the site is

@@ -7,6 +7,17 @@ namespace EVBEBEX.Integration.Solnonex
     /// </summary>
     public class SolnonexConfig
     {
+        public SolnonexConfig(String host, String login, String password)
+        {
+            Host = host;
+            Login = login;
+            Password = password;
+            IntervalPanicTest = 60;
+            ObjectsLoadSize = 100;
+            ObjectCacheSeconds = 300;
+            HttpClientTimeout = TimeSpan.FromSeconds(30);
+        }
+
         /// <summary>
         /// Базовый адрес веб-сервиса
         /// </summary>

@@ -12,7 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using TinyCache;
 using TinyCache.Extensions;
-using Va1ZdXOjElM39d74DI;
+using KeyedTaskHost;
 using UriBuilder = EVBEBEX.Integration.Http.UriBuilder;
 
 /// <summary>
@@ -32,6 +32,15 @@ public class SolnonexService : IDisposable
     private SemaphoreSlim semaphore;
     protected IMemoryCache cache;
     internal TokenSession tokenSession;
+
+    public SolnonexService(SolnonexConfig config)
+    {
+        this.config = config;
+        serviceCaller = new HttpServiceCaller();
+        semaphore = new SemaphoreSlim(1, 1);
+        cache = new MemoryCache(new MemoryCacheOptions());
+        tokenSession = new TokenSession();
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected HttpClientOptions GetHttpOptions()

@@ -7,6 +7,12 @@ namespace EVBEBEX.Integration.Solnonex.Models.Requests
     /// </summary>
     public class AlarmCloseOnObjRequest
     {
+        public AlarmCloseOnObjRequest(int id, string message)
+        {
+            Id = id;
+            Message = message;
+        }
+
         [JsonProperty("objectId")]
         public int Id { get; set; }
 

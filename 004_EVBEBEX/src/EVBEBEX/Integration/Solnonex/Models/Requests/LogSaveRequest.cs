@@ -7,6 +7,12 @@ namespace EVBEBEX.Integration.Solnonex.Models.Requests
     /// </summary>
     public class LogSaveRequest
     {
+        public LogSaveRequest(int id, string message)
+        {
+            Id = id;
+            Message = message;
+        }
+
         [JsonProperty("objectId")]
         public int Id { get; set; }
 

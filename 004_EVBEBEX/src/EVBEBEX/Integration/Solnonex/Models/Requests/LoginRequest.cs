@@ -7,6 +7,12 @@ namespace EVBEBEX.Integration.Solnonex.Models.Requests
     /// </summary>
     public class LoginRequest
     {
+        public LoginRequest(string login, string password)
+        {
+            Login = login;
+            Password = password;
+        }
+
         [JsonProperty("login")]
         public string Login { get; set; }
 

@@ -8,6 +8,11 @@ namespace EVBEBEX.Integration.Solnonex.Models.Requests
     /// </summary>
     public class ObjectByIdRequest
     {
+        public ObjectByIdRequest(int[] ids)
+        {
+            ObjectIndexes = new List<int>(ids);
+        }
+
         [JsonProperty("objectId")]
         public List<int> ObjectIndexes { get; set; }
 

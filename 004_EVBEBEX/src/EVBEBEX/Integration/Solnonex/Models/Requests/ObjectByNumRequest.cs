@@ -8,6 +8,11 @@ namespace EVBEBEX.Integration.Solnonex.Models.Requests
     /// </summary>
     public class ObjectByNumRequest
     {
+        public ObjectByNumRequest(int[] numbers)
+        {
+            ObjectNumbers = new List<int>(numbers);
+        }
+
         [JsonProperty("extId")]
         public List<int> ObjectNumbers { get; set; }
     }

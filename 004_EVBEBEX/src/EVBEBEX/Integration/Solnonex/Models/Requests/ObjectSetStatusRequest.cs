@@ -7,6 +7,12 @@ namespace EVBEBEX.Integration.Solnonex.Models.Requests
     /// </summary>
     public class ObjectSetStatusRequest
     {
+        public ObjectSetStatusRequest(int id, ObjectStatusType status)
+        {
+            Id = id;
+            Status = status;
+        }
+
         [JsonProperty("objectId")]
         public int Id { get; set; }
 

@@ -19,7 +19,7 @@ namespace EVBEBEX.DBExchange.Importers
 	/// query opens its own connection. Query failures are reported through OnErrorImport and a null
 	/// list, not thrown.
 	/// </summary>
-	public class MySqlDataImporter : IDataImporter
+	public class Pcn6 : IDataImporter
 	{
 		private string sAddress;
 		private string strPort;
@@ -36,7 +36,7 @@ namespace EVBEBEX.DBExchange.Importers
 
 		#region Constructor
 
-		public MySqlDataImporter()
+		public Pcn6()
 		{
 			this.sAddress = string.Empty;
 			this.strPort = string.Empty;
