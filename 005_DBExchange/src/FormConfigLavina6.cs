@@ -39,6 +39,8 @@ namespace DBExchange
 			this.InitializeComponent();
 		}
 
+		partial void InitializeInstance(FormConfigLavina6 form);
+
 		private void FormConfigLavina6_Load(object e, EventArgs o)
 		{
 			// The view model is built here rather than in the constructor, so it receives a form

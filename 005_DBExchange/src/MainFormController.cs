@@ -12,6 +12,13 @@ class MainFormController : DBExchange.ViewModel.MainModel
 	private object appConfig;
 	#endregion
 
+	public MainFormController(DBExchange.FormConfigAndromeda frm) : base(frm)
+	{
+		configForm = frm;
+		appConfig = GetAppConfig();
+		LoadSettings();
+	}
+
 	#region Methods
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void LoadSettings()

@@ -12,6 +12,13 @@ class RifGuardSetupModel : MainModel
     object configForm;
     object config;
 
+    public RifGuardSetupModel(FormConfigRifGuard frm) : base(frm)
+    {
+        configForm = frm;
+        config = AppConfig.Instance();
+        LoadSettings();
+    }
+
     private void LoadSettings()
     {
         ((FormConfigRifGuard)configForm).txtDbFile.Text = ((AppConfig)config).RifGuardFile;

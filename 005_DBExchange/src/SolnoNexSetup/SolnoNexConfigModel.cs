@@ -13,6 +13,13 @@ namespace SolnoNexSetup
     {
         object configForm;
         object appConfig;
+
+        public SolnoNexConfigModel(DBExchange.FormConfigSolnonex frm) : base(frm)
+        {
+            configForm = frm;
+            appConfig = DBExchange.AppConfig.Instance();
+            LoadSettings();
+        }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadSettings()
         {

@@ -6,6 +6,12 @@ namespace DBExchange.Suggestions
 {
     public class SuggestionsClient : SignalrServiceClient, ISuggestionsClient, IDisposable
     {
+        public SuggestionsClient(SignalrClientOptions options) : base(options)
+        {
+            connection.On<Guid, string>(nameof(DepsWork), DepsWork);
+            connection.On<Guid, string>(nameof(NumbersWork), NumbersWork);
+        }
+
         #region Address Deps
 
         private Func<string, SuggestionsItem[]> _namesHandler = null;

@@ -18,6 +18,11 @@ namespace DBExchange.ViewModel
 		AppConfig appconfig;
 		#endregion Properties
 
+		public ConfigExportExml(FormMain frm) : base(frm)
+		{
+			appconfig = (AppConfig)GetAppConfig();
+		}
+
 		#region Methods
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Menu_ExportXml()

@@ -13,6 +13,11 @@ namespace DBExchange.ViewModel
     public class ConfigImportXml: MainModel
     {
         private AppConfig appConfig;
+
+        public ConfigImportXml(FormMain frm) : base(frm)
+        {
+            appConfig = AppConfig.Instance();
+        }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Menu_ImportXml()
         {

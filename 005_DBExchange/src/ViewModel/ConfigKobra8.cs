@@ -1,7 +1,4 @@
 using EVBEBEX.DBExchange;
-using DBExchange.Controller;
-using DBExchange.Database;
-using DBExchange.DB_Data_Model;
 using DBExchange.Setting;
 using System;
 using System.Linq;
@@ -13,6 +10,15 @@ namespace DBExchange.ViewModel
     {
         FormConfigKobra8 form;
         AppConfig Config;
+
+        public ConfigKobra8(FormConfigKobra8 frm) : base(frm)
+        {
+            form = frm;
+            Config = AppConfig.Instance();
+            form.cmbKobraTypes.DisplayMember = nameof(Kobra8AddSystemType.CollectionItem.Name);
+            form.cmbKobraTypes.Items.AddRange(Kobra8AddSystemType.Collection.ToArray());
+            InitView();
+        }
 
         private void InitView()
         {

@@ -10,6 +10,12 @@ namespace DBExchange.ViewModel  {
         private FormConfigKobr8Imp        configForm;  //  Windows form
         private AppConfig                 config;      //  application config
 
+        public ConfigKobra8Imp(FormConfigKobr8Imp frm) : base(frm) {
+            configForm = frm;
+            config     = AppConfig.Instance();
+            InitControls();
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitControls() {
             // Text boxes are filled from the stored configuration so the user edits the current

@@ -10,6 +10,13 @@ namespace DBExchange.ViewModel
 
 		private AppConfig m_lav;
 
+		public ConfigLavina6(FormConfigLavina6 frm) : base(frm)
+		{
+			configForm = frm;
+			m_lav = AppConfig.Instance();
+			RowToForm();
+		}
+
 		internal void BrowseDbFile()
 		{
 			OpenFileDialog openFileDialog = new OpenFileDialog();

@@ -10,6 +10,12 @@ namespace DBExchange.ViewModel {
         private FormConfigPcn6            configForm;  //  Windows form
         private AppConfig                 config;      //  application config
 
+        public ConfigPcn6(FormConfigPcn6 frm) : base(frm) {
+            configForm = frm;
+            config     = AppConfig.Instance();
+            InitControls();
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitControls() {
             configForm.txtDbServer.Text   = config.Pcn6DbHost;

@@ -9,6 +9,13 @@ namespace DBExchange.ViewModel
 		private FormConfigPlanar16 configForm;
 		private AppConfig m_plan;
 
+		public ConfigPlanar16(FormConfigPlanar16 frm) : base(frm)
+		{
+			configForm = frm;
+			m_plan = AppConfig.Instance();
+			RowToForm();
+		}
+
 		internal void BrowsePlanarDb()
 		{
 			OpenFileDialog openFileDialog = new OpenFileDialog();

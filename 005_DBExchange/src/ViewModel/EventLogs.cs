@@ -13,6 +13,13 @@ namespace DBExchange.ViewModel
 
         private MainApp.EventsHandler OnEventAssume;
 
+        public EventLogs(FormLog frm) : base(frm)
+        {
+            window = frm;
+            OnEventAssume = OnLogEvent;
+            mainapp.EventsLogs += OnEventAssume;
+        }
+
         public void Closed()
         {
             try

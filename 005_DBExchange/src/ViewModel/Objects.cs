@@ -31,6 +31,11 @@ namespace DBExchange.ViewModel
         public int SortColumn_section = -1;
         public int SortColumn_zone = -1;
 
+        public Objects(FormMain frm) : base(frm)
+        {
+            mainapp.RefreshList += MainApp_RefreshList;
+        }
+
         #endregion
 
         #region // загрузка обектов

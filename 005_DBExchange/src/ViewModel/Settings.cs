@@ -12,6 +12,13 @@ namespace DBExchange.ViewModel
 
         private readonly AppConfig config;
 
+        public Settings(FormSettings frm) : base(frm)
+        {
+            settingsForm = frm;
+            config = AppConfig.Instance();
+            SetSettingsView();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
          private void SetSettingsView()
         {

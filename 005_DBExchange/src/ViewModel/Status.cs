@@ -11,6 +11,13 @@ namespace DBExchange.ViewModel
     {
         private System.Timers.Timer timerUpdateStatus;
 
+        public Status(FormMain frm) : base(frm)
+        {
+            timerUpdateStatus = new System.Timers.Timer(1000);
+            timerUpdateStatus.Elapsed += TimerUpdateStatus_Elapsed;
+            timerUpdateStatus.Start();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void TimerUpdateStatus_Elapsed(object sender, ElapsedEventArgs e)
         {
