@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using AppNetConfiguration.Providers;
+using DBExchange;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EVBEBEX.Tests
+{
+    /// <summary>
+    /// Points the program's settings at a folder of the test run and waits for work that the
+    /// program does on other threads.
+    /// </summary>
+    internal static class TestSupport
+    {
+        private static readonly object Lock = new object();
+        private static AppConfig config;
+
+        public static string Folder { get; } = Path.Combine(Path.GetTempPath(), "dbexchange-tests-" + Process.GetCurrentProcess().Id);
+
+        public static AppConfig Config()
+        {
+            lock (Lock)
+            {
+                if (config == null)
+                {
+                    Directory.CreateDirectory(Folder);
+                    config = AppConfig.Instance();
+                    config.Initialize(new JsonConfigProvider<AppConfig>().SetPath(Folder).SetFileName("settings.json"));
+                }
+                return config;
+            }
+        }
+
+        public static string NewFile(string name)
+        {
+            Directory.CreateDirectory(Folder);
+            return Path.Combine(Folder, Guid.NewGuid().ToString("N") + "-" + name);
+        }
+
+        /// <summary>
+        /// Pumps the window messages of this thread until the condition holds or time runs out.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition, int milliseconds = 15000)
+        {
+            var timer = Stopwatch.StartNew();
+            while (timer.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                if (condition())
+                    return true;
+                System.Threading.Thread.Sleep(20);
+            }
+            return condition();
+        }
+    }
+}
