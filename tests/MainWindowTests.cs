@@ -11,26 +11,10 @@ namespace EVBEBEX.Tests
     /// <summary>
     /// The main window's jobs through FormMain and its view models, as the program joins them.
     /// </summary>
-    public class MainWindowTests : IDisposable
+    public class MainWindowTests
     {
         private readonly MainApp app = MainApp.getInstance();
-        private readonly FormMain form;
-
-        public MainWindowTests()
-        {
-            TestSupport.Config();
-            app.List_Clear();
-            form = new FormMain();
-            form.Show();
-            TestSupport.WaitFor(() => form.Visible);
-        }
-
-        public void Dispose()
-        {
-            form.Close();
-            form.Dispose();
-            app.List_Clear();
-        }
+        private readonly FormMain form = TestSupport.MainForm();
 
         private global::DBExchange.ViewModel.Objects Objects() =>
             (global::DBExchange.ViewModel.Objects)typeof(FormMain).GetField("objects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
@@ -101,12 +85,12 @@ namespace EVBEBEX.Tests
             app.ImportXml();
             Assert.True(TestSupport.WaitFor(() => form.listObjects.Items.Count == 2));
             app.ExportXmlFile();
-            app.EventsLogs -= handler;
 
             var doc = new XmlDocument();
             doc.Load(config.ExportXmlPath);
             Assert.Equal(new[] { "Аптека", "Кафе" }, doc.SelectNodes("/thrombon/person/name").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.True(TestSupport.WaitFor(() => messages.Contains("Выполнен экспорт данных в Xml")));
+            app.EventsLogs -= handler;
         }
 
         [Fact]

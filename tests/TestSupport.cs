@@ -18,6 +18,7 @@ namespace EVBEBEX.Tests
     {
         private static readonly object Lock = new object();
         private static AppConfig config;
+        private static FormMain mainForm;
 
         public static string Folder { get; } = Path.Combine(Path.GetTempPath(), "dbexchange-tests-" + Process.GetCurrentProcess().Id);
 
@@ -33,6 +34,24 @@ namespace EVBEBEX.Tests
                 }
                 return config;
             }
+        }
+
+        /// <summary>
+        /// The one main window of the test run, shown, with an empty list and search box.
+        /// </summary>
+        public static FormMain MainForm()
+        {
+            Config();
+            if (mainForm == null)
+            {
+                mainForm = new FormMain();
+                mainForm.Show();
+                WaitFor(() => mainForm.Visible);
+            }
+            mainForm.txtSearch.Text = string.Empty;
+            MainApp.getInstance().List_Clear();
+            WaitFor(() => mainForm.listObjects.Items.Count == 0);
+            return mainForm;
         }
 
         public static string NewFile(string name)
