@@ -22,8 +22,16 @@ namespace EVBEBEX.Tests
 
         public static string Folder { get; } = Path.Combine(Path.GetTempPath(), "dbexchange-tests-" + Process.GetCurrentProcess().Id);
 
+        static TestSupport()
+        {
+            // Jobs block on their own async calls, as they do on the program's worker threads; a
+            // test thread that made a form must not turn into a UI context that those calls wait for.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+        }
+
         public static AppConfig Config()
         {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             lock (Lock)
             {
                 if (config == null)
