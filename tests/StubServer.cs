@@ -24,10 +24,7 @@ namespace EVBEBEX.Tests
         public StubServer(string name, int port, string arguments)
         {
             Port = port == 0 ? FreePort() : port;
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "DBExchange.slnx")))
-                root = Path.GetDirectoryName(root.TrimEnd('/'));
-            var dll = Path.Combine(root, "stubs", name, "bin", "Debug", "net10.0", name + ".dll");
+            var dll = Path.Combine(TestSupport.SolutionFolder(), "stubs", name, "bin", "Debug", "net10.0", name + ".dll");
             var info = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url} {arguments}")
             {
                 UseShellExecute = false,

@@ -62,6 +62,14 @@ namespace EVBEBEX.Tests
             return mainForm;
         }
 
+        public static string SolutionFolder()
+        {
+            var root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "DBExchange.slnx")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            return root;
+        }
+
         public static string NewFile(string name)
         {
             Directory.CreateDirectory(Folder);
