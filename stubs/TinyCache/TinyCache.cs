@@ -10,7 +10,7 @@ namespace TinyCache
     {
     }
 
-    public interface IMemoryCache : IDisposable
+    public interface IMemoryCache
     {
         CacheEntry CreateEntry(object key);
 
@@ -45,8 +45,6 @@ namespace TinyCache
         public CacheEntry CreateEntry(object key) => new CacheEntry(store, key);
 
         public bool TryGetValue(object key, out object value) => store.TryGetValue(key, out value);
-
-        public void Dispose() => store.Dispose();
     }
 }
 
