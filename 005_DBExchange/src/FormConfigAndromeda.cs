@@ -109,7 +109,6 @@ namespace DBExchange
 			this.txtApiKey.Name = "txtApiKey";
 			this.txtApiKey.Size = new Size(270, 20);
 			this.txtApiKey.TabIndex = 7;
-			this.txtApiKey.UseSystemPasswordChar = true;
 			//
 			// btnCancle
 			//

@@ -89,7 +89,6 @@ namespace DBExchange
 			this.txtPud.Name = "txtPud";
 			this.txtPud.Size = new Size(270, 20);
 			this.txtPud.TabIndex = 4;
-			this.txtPud.UseSystemPasswordChar = true;
 			//
 			// btnCancle
 			//

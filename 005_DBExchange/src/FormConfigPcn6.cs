@@ -152,7 +152,6 @@ namespace DBExchange
 			this.txtDbPass.Name = "txtDbPass";
 			this.txtDbPass.Size = new Size(270, 20);
 			this.txtDbPass.TabIndex = 13;
-			this.txtDbPass.UseSystemPasswordChar = true;
 			//
 			// btnCancle
 			//

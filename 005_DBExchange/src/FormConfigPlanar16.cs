@@ -123,7 +123,6 @@ namespace DBExchange
 			this.txtDbPass.Name = "txtDbPass";
 			this.txtDbPass.Size = new Size(270, 20);
 			this.txtDbPass.TabIndex = 7;
-			this.txtDbPass.UseSystemPasswordChar = true;
 			//
 			// labelDbFile
 			//

@@ -105,7 +105,6 @@ namespace DBExchange
 			this.txtDbPassword.Name = "txtDbPassword";
 			this.txtDbPassword.Size = new Size(270, 20);
 			this.txtDbPassword.TabIndex = 4;
-			this.txtDbPassword.UseSystemPasswordChar = true;
 			//
 			// btnCancle
 			//

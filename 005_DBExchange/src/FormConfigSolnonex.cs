@@ -109,7 +109,6 @@ namespace DBExchange
 			this.txtAdminPassword.Name = "txtAdminPassword";
 			this.txtAdminPassword.Size = new Size(270, 20);
 			this.txtAdminPassword.TabIndex = 7;
-			this.txtAdminPassword.UseSystemPasswordChar = true;
 			//
 			// btnCancle
 			//

@@ -174,10 +174,6 @@ namespace DBExchange
 		{
 			new FormSettings().ShowDialog(this);
 		}
-		private void menuExitItem_Click(object e, EventArgs o)
-		{
-			this.Close();
-		}
 
 		private static ToolStripMenuItem MenuItem(string text, EventHandler click)
 		{
@@ -244,8 +240,7 @@ namespace DBExchange
 			this.menuClearItem.Enabled = false;
 			this.menuMain.Items.AddRange(new ToolStripItem[] {
 				new ToolStripMenuItem("Файл", null,
-					MenuItem("Настройки...", this.menuSettingsItem_Click),
-					MenuItem("Выход", this.menuExitItem_Click)),
+					MenuItem("Настройки...", this.menuSettingsItem_Click)),
 				new ToolStripMenuItem("Импорт", null,
 					MenuItem("Andromeda...", this.menuAndromedaItem_Click),
 					MenuItem("SolnoNex...", this.menuSolnonexItem_Click),

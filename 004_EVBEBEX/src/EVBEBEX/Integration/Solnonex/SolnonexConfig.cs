@@ -23,8 +23,8 @@ namespace EVBEBEX.Integration.Solnonex
         /// </summary>
         public String Host
         {
-            // All properties are unvalidated auto-properties, so the strings start as null until
-            // assigned.
+            // All properties are unvalidated auto-properties; the strings hold what the constructor
+            // was given.
             get;
             set;
         }
@@ -92,7 +92,7 @@ namespace EVBEBEX.Integration.Solnonex
         /// </summary>
         public TimeSpan HttpClientTimeout
         {
-            // Left unset, this stays TimeSpan.Zero, since the class assigns no defaults of its
+            // The constructor sets 30 seconds; the class assigns no other value of its
             // own.
             get;
             set;
