@@ -77,7 +77,7 @@ namespace EVBEBEX.Tests
         }
 
         [Fact]
-        public void Pcn6WrongPasswordEndsInTheNoConnectionMessageAndABadPortIsRefused()
+        public void Pcn6WrongPasswordEndsInTheNoConnectionMessageAndABadPortKeepsTheStoredOne()
         {
             var messages = new ConcurrentQueue<string>();
             MainApp.EventsHandler handler = (t, m, type) => messages.Enqueue(m);
@@ -96,13 +96,22 @@ namespace EVBEBEX.Tests
             form.txtDbPass.Text = "changed";
             var model = typeof(FormConfigPcn6).GetField("viewModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
             var save = model.GetType().GetMethod("SetModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            Assert.IsType<System.FormatException>(Assert.Throws<System.Reflection.TargetInvocationException>(() => save.Invoke(model, null)).InnerException);
-            Assert.Equal("wrong", config.Pcn6DbPassword);
+            save.Invoke(model, null);
+            Assert.Equal(3306, config.Pcn6DbPort);
+            Assert.Equal("changed", config.Pcn6DbPassword);
             form.Close();
         }
 
+        private static byte[] Planar16Data(params (int offset, byte[] value)[] fields)
+        {
+            var data = new byte[300];
+            foreach (var field in fields)
+                field.value.CopyTo(data, field.offset);
+            return data;
+        }
+
         [Fact]
-        public void Planar16ConnectsButItsGivenSqlEndsInItsOwnImportError()
+        public void Planar16ImportJoinsSectionsZonesAndUsersWhateverTheRowNumbers()
         {
             var file = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + "-planar16.fdb");
             var connectionString = "server=127.0.0.1;user=PLANAR;password=planarpass;database=" + file;
@@ -115,23 +124,35 @@ namespace EVBEBEX.Tests
                 var script = string.Join("\n", File.ReadAllLines(root).Where(l => !l.StartsWith("--")));
                 foreach (var statement in script.Split(';').Where(s => !string.IsNullOrWhiteSpace(s)))
                     Execute(connection, create, statement);
-                foreach (var row in new object[][] { new object[] { 1, 4, 12, 0 }, new object[] { 2, 5, 1, 1 }, new object[] { 3, 7, 1, 2 }, new object[] { 4, 8, 3, 3 } })
-                    Execute(connection, create, "INSERT INTO DEVICE (DEVICE, TYPE, NUMBER, NAME, KEYS, OWNER, DATA) VALUES (@p0, @p1, @p2, 'Объект', '', @p3, @p4)", row.Concat(new object[] { new byte[64] }).ToArray());
-                Execute(connection, create, "INSERT INTO USERS (ID, PARENT, PHONE, NAME, CONTRACTNO) VALUES (@p0, @p1, @p2, @p3, @p4)", (short)1, 1, "111;222", "Иванов", "7");
+                // Object 77 has building "5" and apartment "9"; its section row (NUMBER 1) sorts
+                // before the type 5 row (NUMBER 50) that owns it.
+                var ascii = System.Text.Encoding.ASCII;
+                foreach (var row in new object[][] {
+                    new object[] { 1, 4, 12, 0, Planar16Data((160, System.BitConverter.GetBytes(77)), (269, ascii.GetBytes("5")), (279, ascii.GetBytes("9"))) },
+                    new object[] { 2, 4, 13, 0, Planar16Data((160, System.BitConverter.GetBytes(78))) },
+                    new object[] { 3, 5, 50, 1, Planar16Data() },
+                    new object[] { 4, 6, 1, 3, Planar16Data((12, System.BitConverter.GetBytes((short)2))) },
+                    new object[] { 5, 7, 60, 4, Planar16Data() },
+                    new object[] { 6, 8, 2, 5, Planar16Data((10, System.BitConverter.GetBytes((short)3))) } })
+                    Execute(connection, create, "INSERT INTO DEVICE (DEVICE, TYPE, NUMBER, NAME, KEYS, OWNER, DATA) VALUES (@p0, @p1, @p2, 'Объект', '', @p3, @p4)", row);
+                foreach (var row in new object[][] { new object[] { (short)5, 1 }, new object[] { (short)4, 2 } })
+                    Execute(connection, create, "INSERT INTO USERS (ID, PARENT, PHONE) VALUES (@p0, @p1, '111;222')", row);
             }
             config.Planar16Host = "127.0.0.1";
             config.Planar16User = "PLANAR";
             config.Planar16Password = "planarpass";
             config.Planar16File = file;
-            var messages = new ConcurrentQueue<string>();
-            MainApp.EventsHandler handler = (t, m, type) => messages.Enqueue(m);
-            app.EventsLogs += handler;
+            var form = TestSupport.MainForm();
 
             app.ImportPlanar16();
 
-            Assert.True(TestSupport.WaitFor(() => messages.Contains("Ошибка при выполнении импорта данных с помощью Planar16: Import error")));
-            Assert.Contains("Установлено подключение к серверу Planar16", messages);
-            app.EventsLogs -= handler;
+            Assert.True(TestSupport.WaitFor(() => form.listObjects.Items.Count == 2));
+            var site = app.GetItem("77");
+            Assert.Equal("5 77 9", site.MainObject.Adds);
+            Assert.Equal(2, Assert.Single(site.ListSection).Number);
+            Assert.Equal("3", Assert.Single(site.ListZone).Number);
+            Assert.Equal("5", Assert.Single(site.ListUser).KeyNumber);
+            Assert.NotEqual(site.ListUser[0].Id, Assert.Single(app.GetItem("78").ListUser).Id);
         }
     }
 }

@@ -86,6 +86,10 @@ namespace EVBEBEX.Tests
         {
             config.Kobra8AddPrefix = config.Kobra8AddSectionAsObject = true;
             config.Kobra8Prefix = "12";
+            var form = new FormConfigKobra8();
+            form.Show();
+            Assert.True(form.chkAddSections.Checked);
+            form.Close();
             app.ListItems = Sample(32).BuildDataList();
 
             app.ExportKobra8();
@@ -156,6 +160,7 @@ namespace EVBEBEX.Tests
             Assert.Equal("Оператор", sdk.GetServiceUsers().Single().name);
             Assert.True(sdk.GetObjectStatus("7"));
             Assert.False(sdk.GetObjectStatus("8"));
+            Assert.False(new Kobra8Sdk("127.0.0.1", "wrong").GetObjectStatus("7"));
             Assert.Equal("Склад", sdk.GetObject("7").name);
             Assert.Equal("5", sdk.GetUserReferens("1").Single().numc);
             Assert.Equal("Окно", sdk.GetZones("1").Single().desc);
@@ -199,7 +204,7 @@ namespace EVBEBEX.Tests
             Assert.Equal("953456", app.AddPrefix("123456"));
             Assert.Equal("950012", app.AddPrefix("12"));
             Assert.Equal("50012", app.ChancgePrefix("950012"));
-            Assert.Equal("1000012", app.ChancgePrefix("900012"));
+            Assert.Equal("00012", app.ChancgePrefix("900012"));
             Assert.Equal("AB0012", app.ChancgePrefix("AB0012"));
             config.Kobra8AddSectionAsObject = true;
             Assert.Equal("955012", app.AddPrefix("12", "5"));

@@ -73,6 +73,34 @@ namespace EVBEBEX.Tests
         }
 
         [Fact]
+        public void AReImportSelectsTheSameSiteByItsWholeIdWithOrWithoutASearch()
+        {
+            var file = TestSupport.NewFile("prefix.xml");
+            File.WriteAllBytes(file, System.Text.Encoding.GetEncoding(1251).GetBytes(@"<?xml version=""1.0"" encoding=""windows-1251""?>
+<данные><росгвардия_объект><объект_сн>1</объект_сн><наименование>Ясли</наименование><город>Тула</город></росгвардия_объект>
+  <росгвардия_объект><объект_сн>12</объект_сн><наименование>Аптека</наименование><город>Тула</город></росгвардия_объект></данные>"));
+            TestSupport.Config().ImportXmlPath = file;
+            app.ImportXml();
+            Assert.True(TestSupport.WaitFor(() => form.listObjects.Items.Count == 2));
+            var objects = Objects();
+            while (form.listObjects.Items[0].SubItems[0].Text != "12")
+                objects.ListSorting(form.listObjects, new ColumnClickEventArgs(2), ref objects.SortColumn_object);
+
+            foreach (var search in new[] { string.Empty, "Тула" })
+            {
+                form.txtSearch.Text = search;
+                Assert.True(TestSupport.WaitFor(() => form.listObjects.Items.Count == 2 && form.listObjects.Items[0].SubItems[0].Text == "12"));
+                var selected = form.listObjects.Items[1];
+                selected.Selected = true;
+
+                app.ImportXml();
+
+                Assert.True(TestSupport.WaitFor(() => form.listObjects.SelectedItems.Count == 1 && form.listObjects.SelectedItems[0] != selected));
+                Assert.Equal("1", form.listObjects.SelectedItems[0].SubItems[0].Text);
+            }
+        }
+
+        [Fact]
         public void XmlImportAndExportRunThroughMainApp()
         {
             var config = TestSupport.Config();

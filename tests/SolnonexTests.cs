@@ -131,13 +131,17 @@ namespace EVBEBEX.Tests
             Assert.True(client.PanicTest("1010").Result);
             client.ServiceMessage("1011", "проверка связи").Wait();
             Assert.False(client.ServiceObject("1x").Result);
+            Assert.True(client.ServiceObject("1012").Result);
+            Assert.True(client.ServiceObject("1013", timeService: TimeSpan.FromSeconds(1)).Result);
+            Assert.True(client.ServiceObject("1013", timeService: TimeSpan.FromSeconds(1)).Result);
 
             var statuses = (JArray)Received()["statuses"];
             Assert.Contains(statuses, s => (int)s["objectId"] == 9 && (int)s["status"] == 2);
             Assert.Contains(statuses, s => (int)s["objectId"] == 10 && (int)s["status"] == 2);
             Assert.Contains((JArray)Received()["logs"], l => (int)l["objectId"] == 11 && (string)l["logComment"] == "проверка связи");
-            Assert.True(TestSupport.WaitFor(() => ((JArray)Received()["statuses"]).Count(s => (int)s["status"] == 1 && (int)s["objectId"] >= 9 && (int)s["objectId"] <= 10) == 2, 10000));
-            Assert.Equal(new[] { 9, 10 }, ((JArray)Received()["closings"]).Select(c => (int)c["objectId"]).OrderBy(i => i));
+            Assert.Contains(statuses, s => (int)s["objectId"] == 12 && (int)s["status"] == 2);
+            Assert.True(TestSupport.WaitFor(() => ((JArray)Received()["statuses"]).Count(s => (int)s["status"] == 1 && (int)s["objectId"] >= 9 && (int)s["objectId"] <= 13) == 3, 10000));
+            Assert.Equal(new[] { 9, 10, 13 }, ((JArray)Received()["closings"]).Select(c => (int)c["objectId"]).OrderBy(i => i));
         }
     }
 }

@@ -87,7 +87,8 @@ namespace EVBEBEX.Tests
             Assert.Empty(app.FindAdds("улица_12"));
 
             app.ListItems = new System.Collections.Generic.List<DataExCollectionItem>();
-            Assert.Same(names, app.FindAdds("Объект_1"));
+            Assert.Same(names, app.FindName("Объект_1"));
+            Assert.Empty(app.FindAdds("Объект_1"));
         }
     }
 }

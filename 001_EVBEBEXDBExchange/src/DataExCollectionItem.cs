@@ -40,13 +40,13 @@ namespace EVBEBEX.DBExchange
 		{
 			foreach (ExUser user in ListUser)
 			{
-				// Any exception for one user, such as a null MainObject or Number, is swallowed
-				// and that user skipped.
+				// Any exception for one user, such as a null MainObject, is swallowed and that user
+				// skipped.
 				try
 				{
 					// Keys are matched by number alone; a user whose key number is already listed
 					// adds nothing, so duplicates collapse to the first entry.
-					if (ListKey.Find((ExKey o) => o.Number.Equals(user.KeyNumber)) == null)
+					if (ListKey.Find((ExKey o) => string.Equals(o.Number, user.KeyNumber)) == null)
 					{
 						ListKey.Add(new ExKey
 						{

@@ -447,7 +447,8 @@ namespace EVBEBEX.Kobra8NetSdk
                 o = BuilderJson.GetListObject(q.data.ToString())?.FirstOrDefault() ?? null;
                 return o?.GetStatus() ?? false;
             }
-            else return true;
+            // A failed request leaves the status unknown, so the object is not reported available.
+            else return false;
         }
 
         /// <summary>

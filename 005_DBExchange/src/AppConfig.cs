@@ -113,9 +113,9 @@ namespace DBExchange
         /// </summary>
         public static AppConfig Instance()
         {
-            // Double-checked locking: the unlocked read skips the lock once the instance exists,
-            // and the volatile field keeps other threads from seeing a half-built object.
-            if (instance == null)
+            // Double-checked locking: the unlocked read skips the lock once the instance exists and
+            // is loaded, and the volatile field keeps other threads from seeing a half-built object.
+            if (instance == null || !instance.initialized)
             {
                 lock (syncRoot)
                 {
@@ -124,9 +124,8 @@ namespace DBExchange
                         instance = new AppConfig();
                     }
                     // Sits inside the lock but outside the null check, so a previous call that
-                    // created the instance but left it uninitialized is retried here. Once the
-                    // instance is non-null, though, later callers skip the lock and return it as
-                    // it stands.
+                    // created the instance but left it uninitialized is retried here. Callers
+                    // skip the lock only once the instance is loaded.
                     if (!instance.initialized)
                     {
                         // The wait interval is set before Initialize so that it is already in

@@ -75,7 +75,7 @@ namespace DBExchange
             txtPrefix.Text = str;
             // Restores the caret position, clamped to the new text length, so filtering does not
             // jump the cursor.
-            if (txtPrefix.Text.Length <= selstart)
+            if (txtPrefix.Text.Length >= selstart)
             {
                 txtPrefix.SelectionStart = selstart;
             }

@@ -799,11 +799,10 @@ namespace DBExchange
                             // the input untouched.
                             var k8prefix = int.Parse(strValue.Substring(0, 2));
                             k8prefix += _Config.Kobra8PrefixIntAdd;
-                            // Values above 100 wrap by subtracting 100. For example "950012" with
-                            // an offset of 10 gives 105, then 5, and the result is "50012". The
-                            // result is not re-padded, so it can be shorter or longer than 6
-                            // characters: 100 itself stays, giving "1000012".
-                            if (k8prefix > 100)
+                            // Values from 100 up wrap by subtracting 100. For example "950012"
+                            // with an offset of 10 gives 105, then 5, and the result is "50012".
+                            // The result is not re-padded, so it can be shorter than 6 characters.
+                            if (k8prefix >= 100)
                                 k8prefix -= 100;
                             strValue = $"{k8prefix}{value.Substring(2)}";
                         }
@@ -842,20 +841,22 @@ namespace DBExchange
             if (query.Length < 3)
                 return result;
 
-            // The cache key is the query text alone, so FindAdds and FindName share entries.
-            // Within the 60-second hold a query returns whichever result was stored first, and
-            // results do not reflect a re-import until the entry expires.
-            result = _MemoryCache.GetOrCreate<SuggestionsItem[]>(query, entry => {
+            // The cache key is the search (FindAdds or FindName) and the query text. Within the
+            // 60-second hold a query returns the result stored first, and results do not reflect
+            // a re-import until the entry expires.
+            result = _MemoryCache.GetOrCreate<SuggestionsItem[]>((predicte.Method, query), entry => {
                 List<SuggestionsItem> items = new List<SuggestionsItem>(8);
-                if (ListItems != null)
-                    if (ListItems.Count > 0)
-                        for (int i = 0; i < ListItems.Count; i++)
+                // The list is read once, so a re-import that replaces it cannot shorten it mid-loop.
+                var listItems = ListItems;
+                if (listItems != null)
+                    if (listItems.Count > 0)
+                        for (int i = 0; i < listItems.Count; i++)
                         {
                             // At most 8 suggestions are returned, taken in list order.
                             if (items.Count >= 8)
                                 break;
 
-                            var item = ListItems[i];
+                            var item = listItems[i];
                             // Objects with no address are skipped even in name searches.
                             if (string.IsNullOrWhiteSpace(item.MainObject.Adds))
                                 continue;

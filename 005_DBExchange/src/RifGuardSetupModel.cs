@@ -34,7 +34,7 @@ class RifGuardSetupModel : MainModel
 
     internal void BrowseDatabaseFile()
     {
-        OpenFileDialog dialog = new OpenFileDialog();
+        using OpenFileDialog dialog = new OpenFileDialog();
         dialog.Filter = GetLocalizedString(18420);
         // Preselects the stored path only when it has non-whitespace text.
         dialog.FileName = !string.IsNullOrWhiteSpace(((AppConfig)config).RifGuardFile) ? ((AppConfig)config).RifGuardFile : string.Empty;

@@ -2,7 +2,8 @@
 // ends the process). Compiled into EVBEBEX.DBExchange with only the members the Lavina6 and
 // RifGuard202 importers call: it hands the SQL to SQLite (Mono.Data.Sqlite) on the file named by
 // Data Source. A database here is an SQLite file; a Jet password in the connection string is not
-// checked, and a missing file fails to open instead of being created.
+// checked, and a missing file fails to open instead of being created. As in OLE DB, a connection
+// string without a Provider is refused.
 using System;
 using System.Data;
 using System.Linq;
@@ -16,6 +17,8 @@ namespace System.Data.OleDb
 
         public OleDbConnection(string connectionString)
         {
+            if (!connectionString.Split(';').Any(part => part.Trim().StartsWith("Provider=", StringComparison.OrdinalIgnoreCase)))
+                throw new ArgumentException("An OLE DB Provider was not specified in the ConnectionString.");
             var dataSource = connectionString.Split(';')
                 .Select(part => part.Split(new[] { '=' }, 2))
                 .Where(pair => pair.Length == 2 && pair[0].Trim().Equals("Data Source", StringComparison.OrdinalIgnoreCase))

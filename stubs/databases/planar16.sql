@@ -1,7 +1,7 @@
 -- Schema of a Planar16 database: the tables and columns that the Planar16 importer reads.
 CREATE TABLE DEVICE (
   DEVICE INTEGER NOT NULL PRIMARY KEY,
-  TYPE INTEGER,
+  TYPE SMALLINT,
   NUMBER INTEGER,
   NAME VARCHAR(100),
   KEYS VARCHAR(100),

@@ -30,7 +30,7 @@ namespace BufferDecoding
 
         public static string ReadLabelField(object o)
         {
-            return Encoding.Default.GetString(((IEnumerable<byte>)o).Skip(269).Take(35).Where(b => b != 0).ToArray<byte>());
+            return Encoding.Default.GetString(((IEnumerable<byte>)o).Skip(269).Take(10).Where(b => b != 0).ToArray<byte>());
         }
 
         public static string ReadTailField(object o)

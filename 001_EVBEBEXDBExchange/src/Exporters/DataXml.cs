@@ -24,9 +24,7 @@ namespace EVBEBEX.DBExchange.Exporters
 
     public ExportResult ExportAll(List<DataExCollectionItem> value)
     {
-      // Elapsed time uses time of day, so an export running across midnight yields a negative
-      // Time.
-      var now = DateTime.Now.TimeOfDay;
+      var now = DateTime.Now;
 
       try
       {
@@ -158,7 +156,7 @@ namespace EVBEBEX.DBExchange.Exporters
           doc.Save(writer);
         }
 
-        var timeEnd = DateTime.Now.TimeOfDay;
+        var timeEnd = DateTime.Now;
         var time = timeEnd - now;
         return new ExportResult()
         {
@@ -179,7 +177,7 @@ namespace EVBEBEX.DBExchange.Exporters
         return new ExportResult
         {
           Success = false,
-          Time = DateTime.Now.TimeOfDay - now,
+          Time = DateTime.Now - now,
           ErrorText = "ExportAll - Ошибка выгрузки данных"
         };
       }

@@ -31,9 +31,7 @@ namespace EVBEBEX.DBExchange.Importers
         /// <inheritdoc />
         public ImportResult ImportAll()
         {
-            // Elapsed time comes from time of day, so an import that runs past midnight reports a
-            // negative duration.
-            var time = DateTime.Now.TimeOfDay;
+            var time = DateTime.Now;
             var securityObject = GetObjectList();
             
             var listObject = RecordMapper.ParseObjects(securityObject);
@@ -54,7 +52,7 @@ namespace EVBEBEX.DBExchange.Importers
                     Success = false,
                     ErrorText = SessionStatus.Failed,
                 };
-                resultError.Time = DateTime.Now.TimeOfDay - time;
+                resultError.Time = DateTime.Now - time;
                 return resultError;
             }
 
@@ -71,7 +69,7 @@ namespace EVBEBEX.DBExchange.Importers
                 }
             };
             
-            result.Time = DateTime.Now.TimeOfDay - time;
+            result.Time = DateTime.Now - time;
             return result;
         }
 
@@ -85,9 +83,10 @@ namespace EVBEBEX.DBExchange.Importers
         /// <inheritdoc />
         public ImportResult ImportSingle(string number)
         {
-            var time = DateTime.Now.TimeOfDay;
+            var time = DateTime.Now;
             var securityObject = GetObject(number);
-            if (securityObject is null)
+            // As on the bulk path, a site without an account number is not imported.
+            if (securityObject is null || securityObject.AccountNumber is null)
             {
                 OnError();
                 var resultError = new ImportResult
@@ -95,12 +94,12 @@ namespace EVBEBEX.DBExchange.Importers
                     Success = false,
                     ErrorText = SessionStatus.Failed,
                 };
-                resultError.Time = DateTime.Now.TimeOfDay - time;
+                resultError.Time = DateTime.Now - time;
                 return resultError;
             }
                 
-            // On the single-object path the name and account number are not filtered, so a null
-            // AccountNumber makes the lookups below throw.
+            // On the single-object path the name is not filtered; ParseObject gives null for a
+            // blank name.
             var @object = RecordMapper.ParseObject(securityObject);
             var listSection = GetSectionList(securityObject);
             var listZone = GetZoneList(securityObject);
@@ -114,7 +113,7 @@ namespace EVBEBEX.DBExchange.Importers
                     Success = false,
                     ErrorText = SessionStatus.Failed,
                 };
-                resultError.Time = DateTime.Now.TimeOfDay - time;
+                resultError.Time = DateTime.Now - time;
                 return resultError;
             }
 
@@ -131,7 +130,7 @@ namespace EVBEBEX.DBExchange.Importers
                 }
             };
             
-            result.Time = DateTime.Now.TimeOfDay - time;
+            result.Time = DateTime.Now - time;
             return result;
         }
 

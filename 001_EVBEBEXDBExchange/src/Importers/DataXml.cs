@@ -33,9 +33,9 @@ namespace EVBEBEX.DBExchange.Importers
         /// <returns>Результат операции.</returns>
         public ImportResult ImportAll()
         {
-            // The returned Time is the difference between two readings of the time of day, taken
-            // at the start and at the end of the import.
-            var tsFull = new TimeSpan();
+            // The returned Time is the difference between two readings of the clock, taken at the
+            // start and at the end of the import.
+            var tsFull = new DateTime();
             List<ExObject> lsObject = null;
             List<ExSection> lsSection = null;
             List<ExZone> lsZone = null;
@@ -43,7 +43,7 @@ namespace EVBEBEX.DBExchange.Importers
             var dtEnd = default(DateTime);
 
             dtEnd = DateTime.Now;
-            tsFull = dtEnd.TimeOfDay;
+            tsFull = dtEnd;
 
             // Each Get* call loads and parses the file again on its own. If the file is missing or
             // unreadable, the error events are raised once for every list.
@@ -64,7 +64,7 @@ namespace EVBEBEX.DBExchange.Importers
 
                 dtEnd = DateTime.Now;
 
-                irFail.Time = dtEnd.TimeOfDay - tsFull;
+                irFail.Time = dtEnd - tsFull;
                 irFail.Success = false;
                 irFail.ErrorText = Properties.Resources.ImportAllErrorKey;
 
@@ -75,7 +75,7 @@ namespace EVBEBEX.DBExchange.Importers
 
             dtEnd = DateTime.Now;
 
-            irSuccess.Time = dtEnd.TimeOfDay - tsFull;
+            irSuccess.Time = dtEnd - tsFull;
             irSuccess.Success = true;
             irSuccess.Data = new DataExCollection
                 {
@@ -208,13 +208,12 @@ namespace EVBEBEX.DBExchange.Importers
                 // fetched while loading.
                 xtResult.XmlResolver = null;
                 var bRead = File.ReadAllBytes(this._file);
-                // The file bytes are taken to be Windows-1251 and re-encoded into the system
-                // default code page, then decoded with that same code page. Characters the default
-                // code page cannot hold are lost in the conversion.
-                bRead = Encoding.Convert(Encoding.GetEncoding("Windows-1251"), Encoding.Default, bRead);
+                // The file bytes are taken to be Windows-1251 and re-encoded into UTF-8, then
+                // decoded with UTF-8, so no character is lost whatever the system's code page.
+                bRead = Encoding.Convert(Encoding.GetEncoding("Windows-1251"), Encoding.UTF8, bRead);
                 // NUL characters are not allowed in XML and would make LoadXml throw, so each one
                 // is replaced by a space before parsing.
-                xtResult.LoadXml(Encoding.Default.GetString(bRead).Replace(char.Parse("\0"), char.Parse(" ")));
+                xtResult.LoadXml(Encoding.UTF8.GetString(bRead).Replace(char.Parse("\0"), char.Parse(" ")));
                 return xtResult;
             }
             catch (Exception e)
@@ -373,7 +372,7 @@ namespace EVBEBEX.DBExchange.Importers
                                                 ObjectNumber = xmlObjectNumber.InnerText,
                                                 Role = xmlType?.InnerText,
                                                 Name = xmlFIO.InnerText,
-                                                KeyNumber = xmlsn.InnerText,
+                                                KeyNumber = xmlsn?.InnerText ?? string.Empty,
                                                 PhoneMobile = xmlPhone.InnerText,
                                                 PhoneWork = xmlPhone1?.InnerText,
                                                 PhoneHome = xmlPhone2?.InnerText

@@ -86,9 +86,7 @@ namespace EVBEBEX.DBExchange.Importers
                 resultC.Success = false;
                 resultC.ErrorText = "Ошибка разбора пакета данных!";
                 var endTimeC = DateTime.Now;
-                // Elapsed time is taken from the time of day only, so an import that runs past
-                // midnight gives a negative duration.
-                resultC.Time = endTimeC.TimeOfDay - startTime.TimeOfDay;
+                resultC.Time = endTimeC - startTime;
                 return resultC;
             }
             var result = new ImportResult()
@@ -103,7 +101,7 @@ namespace EVBEBEX.DBExchange.Importers
                 }
             };
             var endTime = DateTime.Now;
-            result.Time = endTime.TimeOfDay - startTime.TimeOfDay;
+            result.Time = endTime - startTime;
             return result;
         }
 
@@ -122,7 +120,7 @@ namespace EVBEBEX.DBExchange.Importers
                 resultC.Success = false;
                 resultC.ErrorText = "Ошибка разбора пакета данных!";
                 var endTimeC = DateTime.Now;
-                resultC.Time = endTimeC.TimeOfDay - startTime.TimeOfDay;
+                resultC.Time = endTimeC - startTime;
                 return resultC;
             }
             // A single object is wrapped in a one-element list so the result has the same shape as
@@ -139,7 +137,7 @@ namespace EVBEBEX.DBExchange.Importers
                 }
             };
             var endTime = DateTime.Now;
-            result.Time = endTime.TimeOfDay - startTime.TimeOfDay;
+            result.Time = endTime - startTime;
             return result;
         }
 

@@ -13,7 +13,7 @@ namespace EVBEBEX.DBExchange.Importers
         /// </summary>
         public ImportResult ImportSingle(string number)
         {
-            var startTime = DateTime.Now.TimeOfDay;
+            var startTime = DateTime.Now;
 
             try
             {
@@ -25,12 +25,12 @@ namespace EVBEBEX.DBExchange.Importers
                 if (item is null || listSection is null || listZone is null || listUser is null)
                 {
                     Task.Factory.StartNew(() => ThrowOnErrorImport());
-                    return new ImportResult { Time = DateTime.Now.TimeOfDay - startTime, Success = false, ErrorText = ExText.s[2550], };
+                    return new ImportResult { Time = DateTime.Now - startTime, Success = false, ErrorText = ExText.s[2550], };
                 }
 
                 return new ImportResult
                 {
-                    Time = DateTime.Now.TimeOfDay - startTime,
+                    Time = DateTime.Now - startTime,
                     Success = true,
                     Data = new DataExCollection { ListObject = new List<ExObject> { item }, ListSection = listSection, ListZone = listZone, ListKey = new List<ExKey>(), ListUser = listUser, },
                 };
@@ -39,7 +39,7 @@ namespace EVBEBEX.DBExchange.Importers
             {
                 Task.Factory.StartNew(() => OnErrorImport?.Invoke(this, new Arguments.ErrorArgs(ex.Message, ex.StackTrace)));
 
-                return new ImportResult { Time = DateTime.Now.TimeOfDay - startTime, Success = false, ErrorText = ExText.s[2550], };
+                return new ImportResult { Time = DateTime.Now - startTime, Success = false, ErrorText = ExText.s[2550], };
             }
         }
     }

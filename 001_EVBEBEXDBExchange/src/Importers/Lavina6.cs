@@ -43,7 +43,7 @@
   
           public ImportResult ImportAll()
           {
-              var startTime = DateTime.Now.TimeOfDay;
+              var startTime = DateTime.Now;
   
               try
               {
@@ -62,13 +62,13 @@
                       // threads, possibly after ImportAll has returned, and must not assume the
                       // caller's thread.
                       Task.Factory.StartNew(() => ThrowOnErrorImport());
-                      // Time is measured from the time of day at start. This failure result
-                      // carries the elapsed time and the shared error text.
-                      return new ImportResult { Time = DateTime.Now.TimeOfDay - startTime, Success = false, ErrorText = ExText.s[2550], };
+                      // This failure result carries the elapsed time and the shared error text.
+                      return new ImportResult { Time = DateTime.Now - startTime, Success = false, ErrorText = ExText.s[2550], };
                   }
                 
                   return new ImportResult
                   {
+                      Time = DateTime.Now - startTime,
                       Success = true,
                       Data = new DataExCollection { ListObject = list_a1_kor, ListSection = listSection, ListZone = listZone, ListKey = new List<ExKey>(), ListUser = listUser, },
                   };
@@ -79,7 +79,7 @@
                   // the failed result is returned right away.
                   Task.Factory.StartNew(() => OnErrorImport?.Invoke(this, new ErrorArgs(ex.Message, ex.StackTrace)));
                   
-                  return new ImportResult { Time = DateTime.Now.TimeOfDay - startTime, Success = false, ErrorText = ExText.s[2550], };
+                  return new ImportResult { Time = DateTime.Now - startTime, Success = false, ErrorText = ExText.s[2550], };
               }
           }
         

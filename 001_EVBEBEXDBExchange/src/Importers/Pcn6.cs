@@ -89,7 +89,7 @@ namespace EVBEBEX.DBExchange.Importers
 
 		public ImportResult ImportAll()
 		{
-			var currentTime = DateTime.Now.TimeOfDay;
+			var currentTime = DateTime.Now;
 			List<ExSection> sections = null;
 			List<ExZone> zones = null;
 			List<ExUser> users = null;
@@ -112,7 +112,7 @@ namespace EVBEBEX.DBExchange.Importers
 					Task.Factory.StartNew(() => OnErrorImport?.Invoke(this, new ErrorArgs(string.Empty, string.Empty)));
 					return new ImportResult()
 					{
-						Time = DateTime.Now.TimeOfDay - currentTime,
+						Time = DateTime.Now - currentTime,
 						Success = false,
 						ErrorText = "Error.DataBaseRequest"
 					};
@@ -120,6 +120,7 @@ namespace EVBEBEX.DBExchange.Importers
 
 				return (new ImportResult()
 				{
+					Time = DateTime.Now - currentTime,
 					Success = true,
 					Data = new DataExCollection()
 					{
@@ -138,7 +139,7 @@ namespace EVBEBEX.DBExchange.Importers
 
 			return (new ImportResult()
 			{
-				Time = DateTime.Now.TimeOfDay - currentTime,
+				Time = DateTime.Now - currentTime,
 				Success = false,
 				ErrorText = "Error.DataBaseRequest"
 			});
@@ -146,7 +147,7 @@ namespace EVBEBEX.DBExchange.Importers
 
 		public ImportResult ImportSingle(string number)
 		{
-			var currentTime = DateTime.Now.TimeOfDay;
+			var currentTime = DateTime.Now;
 			ExObject data = null;
 			List<ExSection> sections = null;
 			List<ExZone> zones = null;
@@ -158,14 +159,13 @@ namespace EVBEBEX.DBExchange.Importers
 			zones = GetListZonesByNumber(number);
 			users = GetListUsersByNumber(number);
 
-			// Sections are not part of this check, so a successful result can carry a null
-			// ListSection.
-			if (data == null || users == null || zones == null)
+			// A null list from any getter fails the import.
+			if (data == null || sections == null || users == null || zones == null)
 			{
 				Task.Factory.StartNew(() => OnErrorImport?.Invoke(this, new ErrorArgs(string.Empty, string.Empty)));
 				return new ImportResult()
 				{
-					Time = DateTime.Now.TimeOfDay - currentTime,
+					Time = DateTime.Now - currentTime,
 					Success = false,
 					ErrorText = "Error.DataBaseRequest"
 				};
@@ -173,7 +173,7 @@ namespace EVBEBEX.DBExchange.Importers
 
 			return (new ImportResult()
 			{
-				Time = DateTime.Now.TimeOfDay - currentTime,
+				Time = DateTime.Now - currentTime,
 				Success = true,
 				Data = new DataExCollection()
 				{
@@ -232,7 +232,7 @@ namespace EVBEBEX.DBExchange.Importers
 
 			// Opening the connection is the whole test; a failure also raises OnErrorImport.
 			var ret = (myConnection.State == ConnectionState.Open);
-			myConnection.CloseAsync();
+			myConnection.Dispose();
 
 			return (ret);
 		}

@@ -124,8 +124,9 @@ namespace EVBEBEX.DBExchange.Importers
             try
             {
                 // The type range filter here matches the 4 to 8 check repeated in each list
-                // builder.
-                using (var command = new FbCommand(@"SELECT TYPE, NUMBER, NAME, KEYS FROM DEVICE WHERE (TYPE>=4 AND TYPE<=8) ORDER BY NUMBER", connection))
+                // builder, which read DEVICE, OWNER and DATA as well. Rows come ordered by type, so
+                // every owner row is read before the rows that point to it.
+                using (var command = new FbCommand(@"SELECT DEVICE, TYPE, NUMBER, NAME, KEYS, OWNER, DATA FROM DEVICE WHERE (TYPE>=4 AND TYPE<=8) ORDER BY TYPE, NUMBER", connection))
                 {
                     var adapter = new FbDataAdapter(command);
                     var dataSet = new DataSet();
@@ -390,9 +391,8 @@ namespace EVBEBEX.DBExchange.Importers
                                 if (!listObjects.ContainsKey(objectId)) continue;
 
                                 // This maps a type 5 device to its object. Type 6 rows find their
-                                // object only through this map. Rows are visited in table order,
-                                // so a type 6 row is skipped if its type 5 owner has not been seen
-                                // yet.
+                                // object only through this map. Rows are visited ordered by type,
+                                // so every type 5 owner is seen before the type 6 rows.
                                 bind.Add((int)dataRow["DEVICE"], objectId);
                                 break;
 
@@ -551,7 +551,7 @@ namespace EVBEBEX.DBExchange.Importers
                         var phones = BufferFieldParser.ReadTokens(dataRow["PHONE"].ToString());
                         var newUser = new ExUser()
                         {
-                            Id = parentID + (short)dataRow["ID"],
+                            Id = list.Count + 1,
                             ObjectID = parentID,
                             KeyNumber = dataRow["ID"].ToString(),
                             Name = BufferFieldParser.ReadCompositeKey(dataRow),
@@ -644,8 +644,8 @@ namespace EVBEBEX.DBExchange.Importers
         public ImportResult ImportAll()
         {
             var timer = DateTime.Now;
-            // The elapsed time is computed from the time of day, and only failed results set Time.
-            var startTime = timer.TimeOfDay;
+            // Every result carries the time elapsed since this moment.
+            var startTime = timer;
 
             try
             {
@@ -676,7 +676,7 @@ namespace EVBEBEX.DBExchange.Importers
 
                     return new ImportResult()
                     {
-                        Time = DateTime.Now.TimeOfDay - startTime,
+                        Time = DateTime.Now - startTime,
                         Success = false,
                         ErrorText = "Import error",
                     };
@@ -684,6 +684,7 @@ namespace EVBEBEX.DBExchange.Importers
 
                 return new ImportResult()
                 {
+                    Time = DateTime.Now - startTime,
                     Success = true,
                     Data = new DataExCollection()
                     {
@@ -701,7 +702,7 @@ namespace EVBEBEX.DBExchange.Importers
                 // not partial data.
                 Task.Factory.StartNew(() => OnErrorImport?.Invoke(this, new Arguments.ErrorArgs(ex.Message, ex.StackTrace)));
 
-                var timeSpane = DateTime.Now.TimeOfDay - startTime;
+                var timeSpane = DateTime.Now - startTime;
 
                 return new ImportResult()
                 {
@@ -720,7 +721,7 @@ namespace EVBEBEX.DBExchange.Importers
         public ImportResult ImportSingle(string number)
         {
             var timer = DateTime.Now;
-            var startTime = timer.TimeOfDay;
+            var startTime = timer;
 
             try
             {
@@ -736,7 +737,7 @@ namespace EVBEBEX.DBExchange.Importers
                     Task.Factory.StartNew(() => OnErrorImport?.Invoke(this, new Arguments.ErrorArgs("Loaded incorrect objects", "")));
                     return new ImportResult()
                     {
-                        Time = DateTime.Now.TimeOfDay - startTime,
+                        Time = DateTime.Now - startTime,
                         Success = false,
                         ErrorText = "Import error",
                     };
@@ -759,7 +760,7 @@ namespace EVBEBEX.DBExchange.Importers
                     Task.Factory.StartNew(() => OnErrorImport?.Invoke(this, new Arguments.ErrorArgs("Loaded incorrect objects", "")));
                     return new ImportResult()
                     {
-                        Time = DateTime.Now.TimeOfDay - startTime,
+                        Time = DateTime.Now - startTime,
                         Success = false,
                         ErrorText = "Import error",
                     };
@@ -767,6 +768,7 @@ namespace EVBEBEX.DBExchange.Importers
 
                 return new ImportResult()
                 {
+                    Time = DateTime.Now - startTime,
                     Success = true,
                     Data = new DataExCollection()
                     {
@@ -782,7 +784,7 @@ namespace EVBEBEX.DBExchange.Importers
             {
                 Task.Factory.StartNew(() => OnErrorImport?.Invoke(this, new Arguments.ErrorArgs(ex.Message, ex.StackTrace)));
 
-                var timeSpane = DateTime.Now.TimeOfDay - startTime;
+                var timeSpane = DateTime.Now - startTime;
 
                 return new ImportResult()
                 {

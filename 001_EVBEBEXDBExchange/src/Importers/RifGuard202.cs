@@ -36,7 +36,7 @@ namespace EVBEBEX.DBExchange.Importers
         
         public ImportResult ImportAll()
         {
-            TimeSpan timeStart = DateTime.Now.TimeOfDay;
+            DateTime timeStart = DateTime.Now;
             try
             {
                 var listObjData = GetDataObjects();
@@ -44,9 +44,6 @@ namespace EVBEBEX.DBExchange.Importers
                 var listZoneData = new List<ExZone>();
                 //Подгружаем пользователей
                 var listUserData = GetDataUsers();
-                //Заполняем данные
-                //Создаем самостоятельные объекты
-                CreateDataObjects(ref listObjData, ref listSectionData, ref listUserData);
                 // GetDataObjects and GetDataUsers return null when the database could not be
                 // opened or read.
                 if (listObjData == null || listSectionData == null || listZoneData == null || listUserData == null)
@@ -63,14 +60,18 @@ namespace EVBEBEX.DBExchange.Importers
                     });
                     return new ImportResult
                     {
-                        Time = DateTime.Now.TimeOfDay - timeStart,
+                        Time = DateTime.Now - timeStart,
                         Success = false,
                         ErrorText = @"Возникла проблемма при получении данных"
                     };
                 }
+                //Заполняем данные
+                //Создаем самостоятельные объекты
+                CreateDataObjects(ref listObjData, ref listSectionData, ref listUserData);
                 // Zones and keys are never read from this database, so empty lists are returned.
                 return new ImportResult()
                 {
+                    Time = DateTime.Now - timeStart,
                     Success = true,
                     Data = new DataExCollection()
                     {
@@ -90,7 +91,7 @@ namespace EVBEBEX.DBExchange.Importers
                 });
                 return new ImportResult
                 {
-                    Time = DateTime.Now.TimeOfDay - timeStart,
+                    Time = DateTime.Now - timeStart,
                     Success = false,
                     ErrorText = @"Возникла проблемма при получении данных"
                 };
@@ -172,7 +173,7 @@ namespace EVBEBEX.DBExchange.Importers
         private string ConnectionString()
         {
             var builder = new StringBuilder();
-            builder.Append("Data Source=");
+            builder.Append("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=");
             builder.Append(_file);
             builder.Append(";Jet OLEDB:Database Password=");
             builder.Append(_password);

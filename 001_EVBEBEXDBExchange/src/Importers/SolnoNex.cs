@@ -26,10 +26,9 @@ namespace EVBEBEX.DBExchange.Importers
 
         public ImportResult ImportAll()
         {
-            // Time is measured as the difference of two times of day taken with DateTime.Now at
-            // start and end.
+            // Time is measured as the difference of two DateTime.Now readings at start and end.
             DateTime oDateTime = DateTime.Now;
-            TimeSpan oTime = oDateTime.TimeOfDay;
+            DateTime oTime = oDateTime;
             var oResult = new ImportResult();
 
             IClientIntegration oClient = new SolnonexClient(new SolnonexConfig(Host, Login, Password));
@@ -48,7 +47,7 @@ namespace EVBEBEX.DBExchange.Importers
                 oResult.Success = false;
                 oDateTime = DateTime.Now;
                 oResult.ErrorText = Constants.NoDataError;
-                oResult.Time = oDateTime.TimeOfDay - oTime;
+                oResult.Time = oDateTime - oTime;
                 return oResult;
             }
 
@@ -66,7 +65,7 @@ namespace EVBEBEX.DBExchange.Importers
                 oResult.Success = false;
                 oDateTime = DateTime.Now;
                 oResult.ErrorText = Constants.NoDataError;
-                oResult.Time = oDateTime.TimeOfDay - oTime;
+                oResult.Time = oDateTime - oTime;
                 return oResult;
             }
 
@@ -83,14 +82,14 @@ namespace EVBEBEX.DBExchange.Importers
             // without a null check.
             oResult.Data = new DataExCollection { ListObject = oExObjects.ToList(), ListSection = oSections, ListZone = oZones, ListKey = new List<Data.ExKey>(), ListUser = oUsers };
             oDateTime = DateTime.Now;
-            oResult.Time = oDateTime.TimeOfDay - oTime;
+            oResult.Time = oDateTime - oTime;
             return oResult;
         }
 
         public ImportResult ImportSingle(string number)
         {
             DateTime oDateTime = DateTime.Now;
-            TimeSpan oTime = oDateTime.TimeOfDay;
+            DateTime oTime = oDateTime;
             var oResult = new ImportResult();
 
             IClientIntegration oClient = new SolnonexClient(new SolnonexConfig(Host, Login, Password));
@@ -106,7 +105,7 @@ namespace EVBEBEX.DBExchange.Importers
                 oResult.Success = false;
                 oDateTime = DateTime.Now;
                 oResult.ErrorText = Constants.NoDataError;
-                oResult.Time = oDateTime.TimeOfDay - oTime;
+                oResult.Time = oDateTime - oTime;
                 return oResult;
             }
             // Here the child loads use the Id and Number of the source object, while ImportAll
@@ -118,7 +117,7 @@ namespace EVBEBEX.DBExchange.Importers
                 oResult.Success = false;
                 oDateTime = DateTime.Now;
                 oResult.ErrorText = Constants.NoDataError;
-                oResult.Time = oDateTime.TimeOfDay - oTime;
+                oResult.Time = oDateTime - oTime;
                 return oResult;
             }
 
@@ -131,7 +130,7 @@ namespace EVBEBEX.DBExchange.Importers
             oResult.Success = true;
             oResult.Data = new DataExCollection { ListObject = new List<ExObject> { oExObject }, ListSection = oSections, ListZone = oZones, ListKey = new List<Data.ExKey>(), ListUser = oUsers };
             oDateTime = DateTime.Now;
-            oResult.Time = oDateTime.TimeOfDay - oTime;
+            oResult.Time = oDateTime - oTime;
             return oResult;
         }
 

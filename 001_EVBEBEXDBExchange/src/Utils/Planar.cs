@@ -55,11 +55,12 @@ namespace EVBEBEX.DBExchange.Utils
         /// </summary>
         public static string ObjectBuildNum(byte[] config)
         {
-            // Offsets 269–303 (Skip 269, Take 35), with zero bytes removed.
+            // Offsets 269–278 (Skip 269, Take 10), with zero bytes removed; the apartment number
+            // starts at 279.
             return Encoding.Default.GetString
                 (config
                 .Skip(269)
-                .Take(35)
+                .Take(10)
                 .Where(o => o != 0)
                 .ToArray());
         }
@@ -88,8 +89,8 @@ namespace EVBEBEX.DBExchange.Utils
                 .Skip(160)
                 .Take(4)
                 .ToArray();
-            bytes.Reverse();
-            // BitConverter reads the bytes in the machine's byte order.
+            Array.Reverse(bytes);
+            // The reversed bytes are read by BitConverter in the machine's byte order.
             return BitConverter.ToInt32(bytes, 0);
         }
 
@@ -103,7 +104,7 @@ namespace EVBEBEX.DBExchange.Utils
                 .Skip(12)
                 .Take(2)
                 .ToArray();
-            bytes.Reverse();
+            Array.Reverse(bytes);
             return BitConverter.ToInt16(bytes, 0);
         }
 
@@ -112,11 +113,12 @@ namespace EVBEBEX.DBExchange.Utils
         /// </summary>
         public static int ZoneNum(byte[] config)
         {
-            // Every byte from offset 10 onward is taken, but ToInt16 reads only the first two.
+            // Every byte from offset 10 onward is taken and reversed, so ToInt16 reads the last two
+            // bytes of the record.
             var bytes = config
                 .Skip(10)
                 .ToArray();
-            bytes.Reverse();
+            Array.Reverse(bytes);
             return BitConverter.ToInt16(bytes, 0);
         }
 

@@ -38,6 +38,7 @@ namespace DBExchange.ViewModel
             form.numPrefixChange.Enabled = form.chkAddPrefix.Checked && form.chkChangePrefix.Checked;
             form.numPrefixChange.Value = Config.Kobra8PrefixIntAdd;
             form.chkAddSections.Enabled = form.chkAddPrefix.Checked;
+            form.chkAddSections.Checked = Config.Kobra8AddSectionAsObject;
 
             // An unknown stored object system falls back to the second collection entry.
             form.cmbKobraTypes.SelectedItem = Kobra8AddSystemType.Collection.FirstOrDefault(e => e.Index == Config.KobraObjectSystem) 

@@ -29,9 +29,8 @@ namespace DBExchange.ViewModel {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SetModel() {
             config.Pcn6DbHost       = configForm.txtDbServer.Text;
-            // A port that is empty or not a whole number makes int.Parse throw here, before
-            // anything is written, so the dialog stays open.
-            config.Pcn6DbPort       = int.Parse(configForm.txtDbPort.Text);
+            // A port that is empty or not a whole number keeps the stored port.
+            config.Pcn6DbPort       = int.TryParse(configForm.txtDbPort.Text, out var port) ? port : config.Pcn6DbPort;
             config.Pcn6DbName       = configForm.txtDbName.Text;
             config.Pcn6DbUser       = configForm.txtDbUser.Text;
             config.Pcn6DbPassword   = configForm.txtDbPass.Text;

@@ -65,7 +65,7 @@ namespace DBExchange.ViewModel
             }
             else
             {
-                ListLoadObjects();
+                ListLoadObjects(ListSelectObjectIndex());
             }
 
             // Import and Clear are enabled only while the new list holds at least one site.
@@ -215,10 +215,9 @@ namespace DBExchange.ViewModel
                     {
                         SynchronizedInvoke(formMain.listObjects, () =>
                         {
-                            // The selection is found by the Id text in column 0. FindItemWithText
-                            // also matches by prefix, so Id 1 can pick the row of Id 12 if that
-                            // row comes first.
-                            var lvi = formMain.listObjects.FindItemWithText(select_ind.ToString(), false, 0);
+                            // The selection is found by the whole Id text in column 0, so Id 1
+                            // never picks the row of Id 12.
+                            var lvi = formMain.listObjects.FindItemWithText(select_ind.ToString(), false, 0, false);
                             if (lvi != null)
                                 lvi.Selected = true;
                         });
@@ -231,9 +230,8 @@ namespace DBExchange.ViewModel
 
                 try
                 {
-                    // This writes to a form control from the worker thread without an invoke. Any
-                    // exception thrown here is swallowed, so the count label can stay stale.
-                    formMain.lbObjectsCount.Text = formMain.listObjects.Items.Count.ToString();
+                    // The count label is written on the form's thread.
+                    SynchronizedInvoke(formMain.listObjects, () => formMain.lbObjectsCount.Text = formMain.listObjects.Items.Count.ToString());
                 }
                 catch
                 {
@@ -331,7 +329,7 @@ namespace DBExchange.ViewModel
                 {
                     SynchronizedInvoke(formMain.listObjects, () =>
                     {
-                        var lvi = formMain.listObjects.FindItemWithText(select_ind.ToString(), false, 0);
+                        var lvi = formMain.listObjects.FindItemWithText(select_ind.ToString(), false, 0, false);
                         if (lvi != null)
                             lvi.Selected = true;
                     });
@@ -344,7 +342,7 @@ namespace DBExchange.ViewModel
 
             try
             {
-                formMain.lbObjectsCount.Text = formMain.listObjects.Items.Count.ToString();
+                SynchronizedInvoke(formMain.listObjects, () => formMain.lbObjectsCount.Text = formMain.listObjects.Items.Count.ToString());
             }
             catch { 
                 // skip

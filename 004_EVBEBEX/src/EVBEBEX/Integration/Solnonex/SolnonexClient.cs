@@ -235,17 +235,17 @@ namespace EVBEBEX.Integration.Solnonex
             // to the serviced state.
             var result = await SetStatus((int)obj.Id, ObjectStatusType.Service, cancellationToken);
 
-            // The restore runs later under its own token, after this method has returned;
-            // timeService has no null check here, so a call without a duration throws before
-            // scheduling.
-            tokenSession.Register(number, timeService.Value, async serviceCancellationToken =>
-            {
-                await AlarmClose((int)obj.Id, ResourceCrypto.StringTable.ResourceDecryptor.ReadEncryptedString(740), serviceCancellationToken);
-                // The status change follows the alarm close with a short pause, so the site is
-                // returned only after its alarms are closed.
-                await Task.Delay(500);
-                await SetStatus((int)obj.Id, ObjectStatusType.Serviced, serviceCancellationToken);
-            });
+            // The restore runs later under its own token, after this method has returned; a call
+            // without a duration schedules no restore.
+            if (timeService.HasValue)
+                tokenSession.Register(number, timeService.Value, async serviceCancellationToken =>
+                {
+                    await AlarmClose((int)obj.Id, ResourceCrypto.StringTable.ResourceDecryptor.ReadEncryptedString(740), serviceCancellationToken);
+                    // The status change follows the alarm close with a short pause, so the site is
+                    // returned only after its alarms are closed.
+                    await Task.Delay(500);
+                    await SetStatus((int)obj.Id, ObjectStatusType.Serviced, serviceCancellationToken);
+                });
 
             return result;
         }
