@@ -100,14 +100,12 @@ namespace EVBEBEX.DBExchange
         /// </summary>
         public List<DataExCollectionItem> BuildDataList()
         {
-            List<DataExCollectionItem> s;
-            s = new List<DataExCollectionItem>();
+            var items = new List<DataExCollectionItem>();
             // Each loop walks an array snapshot, so a list changed through its setter or Add
             // during the build does not affect the pass already running.
             foreach (ExObject o in ListObject.ToArray())
             {
-                DataExCollectionItem entry;
-                entry = new DataExCollectionItem()
+                var entry = new DataExCollectionItem()
                 {
                     MainObject = o
                 };
@@ -143,9 +141,9 @@ namespace EVBEBEX.DBExchange
                         entry.ListUser.Add(user);
                     }
                 }
-                s.Add(entry);
+                items.Add(entry);
             }
-            return s;
+            return items;
         }
 
         /// <summary>
@@ -161,53 +159,53 @@ namespace EVBEBEX.DBExchange
                 try
                 {
                     ExObject o = ListObject[0];
-                    DataExCollectionItem s = new DataExCollectionItem();
-                    SetMainObject(s, o);
+                    DataExCollectionItem first = new DataExCollectionItem();
+                    SetMainObject(first, o);
 
-                    ExSection[] t = (ExSection[])ToSectionArray(ListSection);
-                    for (Int32 u = 0; u < t.Length; u++)
+                    ExSection[] sections = (ExSection[])ToSectionArray(ListSection);
+                    for (Int32 i = 0; i < sections.Length; i++)
                     {
-                        ExSection v = t[u];
+                        ExSection section = sections[i];
                         // Uses the same id-or-number rule as BuildDataList; both must change
                         // together, or the first entry of the full list will differ from this
                         // result.
-                        if (GetSectionObjectId(v) == GetObjectId(o) || NumbersEqual(GetSectionNumber(v), GetObjectNumber(o)))
+                        if (GetSectionObjectId(section) == GetObjectId(o) || NumbersEqual(GetSectionObjectNumber(section), GetObjectNumber(o)))
                         {
-                            s.ListSection.Add(v);
+                            first.ListSection.Add(section);
                         }
                     }
 
-                    ExZone[] w = (ExZone[])ToZoneArray(ListZone);
-                    for (Int32 u = 0; u < w.Length; u++)
+                    ExZone[] zones = (ExZone[])ToZoneArray(ListZone);
+                    for (Int32 i = 0; i < zones.Length; i++)
                     {
-                        ExZone x = w[u];
-                        if (GetZoneObjectId(x) == GetObjectId(o) || NumbersEqual(GetZoneNumber(x), GetObjectNumber(o)))
+                        ExZone zone = zones[i];
+                        if (GetZoneObjectId(zone) == GetObjectId(o) || NumbersEqual(GetZoneObjectNumber(zone), GetObjectNumber(o)))
                         {
-                            s.ListZone.Add(x);
+                            first.ListZone.Add(zone);
                         }
                     }
 
-                    ExKey[] y = (ExKey[])ToKeyArray(ListKey);
-                    for (Int32 u = 0; u < y.Length; u++)
+                    ExKey[] keys = (ExKey[])ToKeyArray(ListKey);
+                    for (Int32 i = 0; i < keys.Length; i++)
                     {
-                        ExKey z = y[u];
-                        if (GetKeyObjectId(z) == GetObjectId(o) || NumbersEqual(GetKeyNumber(z), GetObjectNumber(o)))
+                        ExKey key = keys[i];
+                        if (GetKeyObjectId(key) == GetObjectId(o) || NumbersEqual(GetKeyObjectNumber(key), GetObjectNumber(o)))
                         {
-                            s.ListKey.Add(z);
+                            first.ListKey.Add(key);
                         }
                     }
 
-                    ExUser[] aa = (ExUser[])ToUserArray(ListUser);
-                    for (Int32 u = 0; u < aa.Length; u++)
+                    ExUser[] users = (ExUser[])ToUserArray(ListUser);
+                    for (Int32 i = 0; i < users.Length; i++)
                     {
-                        ExUser ab = aa[u];
-                        if (GetUserObjectId(ab) == GetObjectId(o) || NumbersEqual(GetUserNumber(ab), GetObjectNumber(o)))
+                        ExUser user = users[i];
+                        if (GetUserObjectId(user) == GetObjectId(o) || NumbersEqual(GetUserObjectNumber(user), GetObjectNumber(o)))
                         {
-                            s.ListUser.Add(ab);
+                            first.ListUser.Add(user);
                         }
                     }
 
-                    item = s;
+                    item = first;
                     return true;
                 }
                 catch
@@ -247,7 +245,7 @@ namespace EVBEBEX.DBExchange
             return ((ExObject)o).Id;
         }
 
-        internal static Object GetSectionNumber(Object o)
+        internal static Object GetSectionObjectNumber(Object o)
         {
             return ((ExSection)o).ObjectNumber;
         }
@@ -276,7 +274,7 @@ namespace EVBEBEX.DBExchange
             return ((ExZone)o).ObjectID;
         }
 
-        internal static Object GetZoneNumber(Object o)
+        internal static Object GetZoneObjectNumber(Object o)
         {
             return ((ExZone)o).ObjectNumber;
         }
@@ -291,7 +289,7 @@ namespace EVBEBEX.DBExchange
             return ((ExKey)o).ObjectID;
         }
 
-        internal static Object GetKeyNumber(Object o)
+        internal static Object GetKeyObjectNumber(Object o)
         {
             return ((ExKey)o).ObjectNumber;
         }
@@ -306,7 +304,7 @@ namespace EVBEBEX.DBExchange
             return ((ExUser)o).ObjectID;
         }
 
-        internal static Object GetUserNumber(Object o)
+        internal static Object GetUserObjectNumber(Object o)
         {
             return ((ExUser)o).ObjectNumber;
         }

@@ -253,26 +253,26 @@ namespace EVBEBEX.DBExchange.Importers
                             if (type == 4) 
                             {
                                 var objectId = (int) dataRow["DEVICE"];
-                                var number = dataRow["NUMBER"].ToString();
+                                var name = dataRow["NUMBER"].ToString();
                                 // A NULL or non-binary DATA becomes an empty array, so the parser
                                 // always receives an array.
                                 var data = dataRow["DATA"] as byte[] ?? new byte[0];
 
-                                var fullName = BufferFieldParser.ReadNameField(data);
-                                var shortName = BufferFieldParser.ReadTitleField(data);
-                                var adds = BufferFieldParser.ReadDescriptionField(data);
-                                var area = BufferFieldParser.ReadLabelField(data);
-                                var addressNumber = BufferFieldParser.ReadTailField(data);
-                                var mainID = BufferFieldParser.ReadRecordCount(data);
+                                var city = BufferFieldParser.ReadCity(data);
+                                var region = BufferFieldParser.ReadRegion(data);
+                                var street = BufferFieldParser.ReadStreet(data);
+                                var buildingNumber = BufferFieldParser.ReadBuildingNumber(data);
+                                var apartmentNumber = BufferFieldParser.ReadApartmentNumber(data);
+                                var objectNumber = BufferFieldParser.ReadObjectNumber(data);
 
                                 var newObject = new ExObject
                                 {
                                     Id = objectId,
-                                    Number = mainID.ToString(),
-                                    Name = number,
-                                    City = fullName,
-                                    Region = shortName,
-                                    Adds = (adds + " " + area + " " + mainID.ToString() + " " + addressNumber).Trim()
+                                    Number = objectNumber.ToString(),
+                                    Name = name,
+                                    City = city,
+                                    Region = region,
+                                    Adds = (street + " " + buildingNumber + " " + objectNumber.ToString() + " " + apartmentNumber).Trim()
                                 };
 
                                 // A duplicate DEVICE throws here, and the empty catch skips just
@@ -316,28 +316,28 @@ namespace EVBEBEX.DBExchange.Importers
                             if (type == 4)
                             {
                                 var objectId = (int)dataRow["DEVICE"];
-                                var objectNumber = dataRow["NUMBER"].ToString();
+                                var name = dataRow["NUMBER"].ToString();
                                 var data = dataRow["DATA"] as byte[] ?? new byte[0];
 
-                                var fullName = BufferFieldParser.ReadNameField(data);
-                                var shortName = BufferFieldParser.ReadTitleField(data);
-                                var adds = BufferFieldParser.ReadDescriptionField(data);
-                                var area = BufferFieldParser.ReadLabelField(data);
-                                var addressNumber = BufferFieldParser.ReadTailField(data);
-                                var mainID = BufferFieldParser.ReadRecordCount(data);
+                                var city = BufferFieldParser.ReadCity(data);
+                                var region = BufferFieldParser.ReadRegion(data);
+                                var street = BufferFieldParser.ReadStreet(data);
+                                var buildingNumber = BufferFieldParser.ReadBuildingNumber(data);
+                                var apartmentNumber = BufferFieldParser.ReadApartmentNumber(data);
+                                var objectNumber = BufferFieldParser.ReadObjectNumber(data);
 
-                                // The comparison is ordinal and exact. "007" does not match a
-                                // record count of 7.
-                                if (number.Equals(mainID.ToString()))
+                                // The comparison is ordinal and exact. "007" does not match an
+                                // object number of 7.
+                                if (number.Equals(objectNumber.ToString()))
                                 {
                                     var newObject = new ExObject
                                     {
                                         Id = objectId,
-                                        Number = mainID.ToString(),
-                                        Name = objectNumber,
-                                        City = fullName,
-                                        Region = shortName,
-                                        Adds = (adds + " " + area + " " + mainID.ToString() + " " + addressNumber).Trim()
+                                        Number = objectNumber.ToString(),
+                                        Name = name,
+                                        City = city,
+                                        Region = region,
+                                        Adds = (street + " " + buildingNumber + " " + objectNumber.ToString() + " " + apartmentNumber).Trim()
                                     };
 
                                     dictionary.Add(objectId, newObject);
@@ -409,7 +409,7 @@ namespace EVBEBEX.DBExchange.Importers
 
                                 // DATA may be null here, because no empty-array fallback is
                                 // applied in this method.
-                                var number = BufferFieldParser.ReadInt16Field(data);
+                                var number = BufferFieldParser.ReadSectionNumber(data);
 
                                 // The ContainsKey check above guarantees this lookup succeeds, so
                                 // obj is never null on this path.
@@ -493,7 +493,7 @@ namespace EVBEBEX.DBExchange.Importers
 
                                             // The zone number comes from the DATA buffer, while
                                             // the NUMBER column becomes the zone name.
-                                            var keysInSection = BufferFieldParser.ReadTrailingInt32(data);
+                                            var zoneNumber = BufferFieldParser.ReadZoneNumber(data);
 
                                             var section = bind.TryGetValue(zoneID, out var value) ? listSections[value] : null;
 
@@ -503,7 +503,7 @@ namespace EVBEBEX.DBExchange.Importers
                                                 ObjectID = section?.ObjectID ?? -1,
                                                 ObjectNumber = section?.ObjectNumber ?? string.Empty,
                                                 SectionNumber = section?.Number.ToString() ?? "0",
-                                                Number = keysInSection.ToString(),
+                                                Number = zoneNumber.ToString(),
                                                 Name = dataRow["NUMBER"].ToString()
                                             };
 
@@ -548,13 +548,13 @@ namespace EVBEBEX.DBExchange.Importers
                     {
                         // Phones are taken by position: the first token is mobile, the second is
                         // home, and the third is work. Fewer tokens leave the rest empty.
-                        var phones = BufferFieldParser.ReadTokens(dataRow["PHONE"].ToString());
+                        var phones = BufferFieldParser.ReadPhones(dataRow["PHONE"].ToString());
                         var newUser = new ExUser()
                         {
                             Id = list.Count + 1,
                             ObjectID = parentID,
                             KeyNumber = dataRow["ID"].ToString(),
-                            Name = BufferFieldParser.ReadCompositeKey(dataRow),
+                            Name = BufferFieldParser.ReadContractNumber(dataRow),
                             Adds = dataRow["ADDS1"].ToString().Trim(),
                             Role = dataRow["ADDS2"].ToString().Trim(),
                             PhoneMobile = phones.Count() > 0 ? phones[0] : string.Empty,
