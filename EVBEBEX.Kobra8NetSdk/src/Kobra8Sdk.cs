@@ -333,11 +333,11 @@ namespace EVBEBEX.Kobra8NetSdk
             var q = SendJson(cp);
             if (q != null)
             {
-                var aa = BuilderJson.GetListObject(q.data.ToString());
+                var objects = BuilderJson.GetListObject(q.data.ToString());
                 // When several rows match, only the first one is returned.
-                if (aa != null && aa.Count > 0)
+                if (objects != null && objects.Count > 0)
                 {
-                    return aa[0];
+                    return objects[0];
                 }
                 else return null;
             }
