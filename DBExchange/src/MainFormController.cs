@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 class MainFormController : DBExchange.ViewModel.MainModel
 {
 	#region Properties
-	private object configForm;
+	private DBExchange.FormConfigAndromeda configForm;
 	private object appConfig;
 	#endregion
 
@@ -24,21 +24,21 @@ class MainFormController : DBExchange.ViewModel.MainModel
 	private void LoadSettings()
 	{
 		// The port is stored as an int, so it is turned into text for the box; LoadSettings must
-		// run after configForm and appConfig are set, since every cast here needs them.
-		SetControlText(((DBExchange.FormConfigAndromeda)configForm).txtServer, GetHost(appConfig));
-		SetControlText(((DBExchange.FormConfigAndromeda)configForm).txtHttpApiPort, GetPort(appConfig).ToString());
-		SetControlText(((DBExchange.FormConfigAndromeda)configForm).txtApiKey, GetApiKey(appConfig));
+		// run after configForm and appConfig are set, since every call here needs them.
+		SetControlText(configForm.txtServer, GetHost(appConfig));
+		SetControlText(configForm.txtHttpApiPort, GetPort(appConfig).ToString());
+		SetControlText(configForm.txtApiKey, GetApiKey(appConfig));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void ApplySettings()
 	{
-		SetHost(appConfig, GetControlText(((DBExchange.FormConfigAndromeda)configForm).txtServer));
+		SetHost(appConfig, GetControlText(configForm.txtServer));
 		int e;
 		// Text that is not a whole number, including an empty box, is saved as port 9002 instead
 		// of failing; "  8080 " also fails TryParse and becomes 9002.
-		SetPort(appConfig, int.TryParse((string)GetControlText(((DBExchange.FormConfigAndromeda)configForm).txtHttpApiPort), out e) ? e : 9002);
-		SetApiKey(appConfig, GetControlText(((DBExchange.FormConfigAndromeda)configForm).txtApiKey));
+		SetPort(appConfig, int.TryParse((string)GetControlText(configForm.txtHttpApiPort), out e) ? e : 9002);
+		SetApiKey(appConfig, GetControlText(configForm.txtApiKey));
 		// Saving writes every value above in one step, so all three setters must run first.
 		SaveConfig(appConfig);
 	}

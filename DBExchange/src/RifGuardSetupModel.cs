@@ -4,13 +4,12 @@ using DBExchange;
 using DBExchange.ViewModel;
 
 /// <summary>
-/// Model for the external database setup screen; its form and config fields are held as object and
-/// cast to FormConfigRifGuard and AppConfig at each use.
+/// Model for the external database setup screen.
 /// </summary>
 class RifGuardSetupModel : MainModel
 {
-    object configForm;
-    object config;
+    FormConfigRifGuard configForm;
+    AppConfig config;
 
     public RifGuardSetupModel(FormConfigRifGuard frm) : base(frm)
     {
@@ -21,15 +20,15 @@ class RifGuardSetupModel : MainModel
 
     private void LoadSettings()
     {
-        ((FormConfigRifGuard)configForm).txtDbFile.Text = ((AppConfig)config).RifGuardFile;
-        ((FormConfigRifGuard)configForm).txtDbPassword.Text = ((AppConfig)config).RifGuardPassword;
+        configForm.txtDbFile.Text = config.RifGuardFile;
+        configForm.txtDbPassword.Text = config.RifGuardPassword;
     }
 
     private void SaveSettings()
     {
-        ((AppConfig)config).RifGuardFile = ((FormConfigRifGuard)configForm).txtDbFile.Text;
-        ((AppConfig)config).RifGuardPassword = ((FormConfigRifGuard)configForm).txtDbPassword.Text;
-        ((AppConfig)config).WriteAwait();
+        config.RifGuardFile = configForm.txtDbFile.Text;
+        config.RifGuardPassword = configForm.txtDbPassword.Text;
+        config.WriteAwait();
     }
 
     internal void BrowseDatabaseFile()
@@ -37,13 +36,13 @@ class RifGuardSetupModel : MainModel
         using OpenFileDialog dialog = new OpenFileDialog();
         dialog.Filter = GetLocalizedString(18420);
         // Preselects the stored path only when it has non-whitespace text.
-        dialog.FileName = !string.IsNullOrWhiteSpace(((AppConfig)config).RifGuardFile) ? ((AppConfig)config).RifGuardFile : string.Empty;
+        dialog.FileName = !string.IsNullOrWhiteSpace(config.RifGuardFile) ? config.RifGuardFile : string.Empty;
         // A cancelled dialog or blank name leaves both config and text box unchanged; the chosen
         // path is held in memory and written only by SaveSettings.
         if (dialog.ShowDialog() == DialogResult.OK && !string.IsNullOrWhiteSpace(dialog.FileName))
         {
-            ((AppConfig)config).RifGuardFile = dialog.FileName;
-            ((FormConfigRifGuard)configForm).txtDbFile.Text = ((AppConfig)config).RifGuardFile;
+            config.RifGuardFile = dialog.FileName;
+            configForm.txtDbFile.Text = config.RifGuardFile;
         }
     }
 

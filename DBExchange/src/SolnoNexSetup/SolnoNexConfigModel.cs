@@ -5,14 +5,12 @@ using System.Windows.Forms;
 namespace SolnoNexSetup
 {
     /// <summary>
-    /// Model behind the SolnoNex settings dialog. configForm must hold a
-    /// DBExchange.FormConfigSolnonex and appConfig a DBExchange.AppConfig, or the casts below throw
-    /// InvalidCastException.
+    /// Model behind the SolnoNex settings dialog.
     /// </summary>
     class SolnoNexConfigModel : MainModel
     {
-        object configForm;
-        object appConfig;
+        DBExchange.FormConfigSolnonex configForm;
+        DBExchange.AppConfig appConfig;
 
         public SolnoNexConfigModel(DBExchange.FormConfigSolnonex frm) : base(frm)
         {
@@ -24,9 +22,9 @@ namespace SolnoNexSetup
         private void LoadSettings()
         {
             // Values are cast to string, so a null setting leaves the text box empty.
-            SetControlText(((DBExchange.FormConfigSolnonex)configForm).txtServer, GetSolnoNexHost(appConfig));
-            SetControlText(((DBExchange.FormConfigSolnonex)configForm).txtAdminLogin, GetSolnoNexLogin(appConfig));
-            SetControlText(((DBExchange.FormConfigSolnonex)configForm).txtAdminPassword, GetSolnoNexPassword(appConfig));
+            SetControlText(configForm.txtServer, GetSolnoNexHost(appConfig));
+            SetControlText(configForm.txtAdminLogin, GetSolnoNexLogin(appConfig));
+            SetControlText(configForm.txtAdminPassword, GetSolnoNexPassword(appConfig));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -34,9 +32,9 @@ namespace SolnoNexSetup
         {
             // All three fields are copied into appConfig before the single SaveConfig call, so one
             // write stores them together.
-            SetSolnoNexHost(appConfig, GetControlText(((DBExchange.FormConfigSolnonex)configForm).txtServer));
-            SetSolnoNexLogin(appConfig, GetControlText(((DBExchange.FormConfigSolnonex)configForm).txtAdminLogin));
-            SetSolnoNexPassword(appConfig, GetControlText(((DBExchange.FormConfigSolnonex)configForm).txtAdminPassword));
+            SetSolnoNexHost(appConfig, GetControlText(configForm.txtServer));
+            SetSolnoNexLogin(appConfig, GetControlText(configForm.txtAdminLogin));
+            SetSolnoNexPassword(appConfig, GetControlText(configForm.txtAdminPassword));
             // SaveConfig casts to AppNetConfiguration.AppNetConfig, so appConfig must derive from
             // it.
             SaveConfig(appConfig);
