@@ -100,12 +100,11 @@ namespace DBExchange.ViewModel
                 var id = int.Parse(id_str);
                 var o = mainapp.GetItem(id);
                 if (o != null)
-                    r = (DataExCollectionItem)o;
+                    r = o;
                 else
                 {
                     // If no item has that Id, the lookup falls back to column 1, the site number.
-                    var o2 = mainapp.GetItem(formMain.listObjects.SelectedItems[0].SubItems[1].Text);
-                    r = (DataExCollectionItem)o2;
+                    r = mainapp.GetItem(formMain.listObjects.SelectedItems[0].SubItems[1].Text);
                 }
             }
             return r;
@@ -253,13 +252,12 @@ namespace DBExchange.ViewModel
             // no longer found are skipped.
             for (var i = 0; i < formMain.listObjects.SelectedItems.Count; i++)
             {
-                object x = mainapp.GetItem(int.Parse(formMain.listObjects.SelectedItems[i].SubItems[0].Text));
-                if (x == null)
-                    x = mainapp.GetItem(formMain.listObjects.SelectedItems[i].SubItems[1].Text);
+                var item = mainapp.GetItem(int.Parse(formMain.listObjects.SelectedItems[i].SubItems[0].Text));
+                if (item == null)
+                    item = mainapp.GetItem(formMain.listObjects.SelectedItems[i].SubItems[1].Text);
 
-                var o = (DataExCollectionItem)x;
-                if (o != null)
-                    mainapp.ListItems.Remove(o);
+                if (item != null)
+                    mainapp.ListItems.Remove(item);
             }
 
             // After removal the list is rebuilt through search. With an empty search box this
