@@ -91,7 +91,7 @@ namespace DBExchange
             this.importXmlPath = System.String.Empty;
             this.kobra8ExpServer = LookupConfigString(82);
             this.kobra8ExpPud = LookupConfigString(200);
-            this.kobraObjectSystem = 16;
+            this.kobraObjectSystem = Setting.Kobra8AddSystemType.TYPE_LCCPM;
             // This assignment writes the field directly and skips the property setter, so this
             // default is not truncated or padded to two characters.
             this.kobra8Prefix = LookupConfigString(460);

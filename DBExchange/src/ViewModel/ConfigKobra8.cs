@@ -63,9 +63,9 @@ namespace DBExchange.ViewModel
                 }
                 else
                 {
-                    // With no valid selection, 16 is stored, which may differ from the fallback
-                    // shown on load.
-                    Config.KobraObjectSystem = 16;
+                    // With no valid selection, TYPE_LCCPM is stored, which may differ from the
+                    // fallback shown on load.
+                    Config.KobraObjectSystem = Kobra8AddSystemType.TYPE_LCCPM;
                 }
                 Config.WriteAwait();
             }
